@@ -1,0 +1,51 @@
+using System;
+using System.Threading;
+
+namespace MintPadCore.UI
+{
+    /// <summary>
+    /// Simple yellow "loading" panel drawn directly through its own Graphics.
+    /// </summary>
+    public class LoadingPanel : System.Windows.Forms.Control
+    {
+        System.Drawing.Graphics g;
+        public LoadingPanel()
+        {
+            this.Size = new System.Drawing.Size(150, 60);
+            this.Location = new System.Drawing.Point(85, 90);
+            this.BackColor = System.Drawing.Color.Yellow;
+            g = this.CreateGraphics();
+        }
+        protected override void OnPaint(System.Windows.Forms.PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            Draw();
+        }
+
+        string str = "로딩중";
+        /// <summary>
+        /// Loops until the thread is aborted, redrawing every 100 ms. The dots are added to str,
+        /// but Draw always shows the fixed text.
+        /// </summary>
+        public void ThreadRun()
+        {
+            for (;;)
+            {
+                this.BeginInvoke(new EventHandler(delegate(object sender, EventArgs e)
+                    {
+                        Draw();
+                    }));
+                str += ".";
+                Thread.Sleep(100);
+            }
+        }
+
+        void Draw()
+        {
+            this.g.DrawString("로딩중",
+               new System.Drawing.Font(System.Drawing.FontFamily.GenericMonospace, 10, System.Drawing.FontStyle.Bold),
+               new System.Drawing.SolidBrush(System.Drawing.Color.Black),
+               new System.Drawing.RectangleF(0, 0, this.Width, this.Height));
+        }
+    }
+}

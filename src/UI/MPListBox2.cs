@@ -1,0 +1,337 @@
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using System.Drawing;
+using MintPadCore.Util;
+using System.Threading;
+
+namespace MintPadCore.UI
+{
+    /// <summary>
+    /// Mint Pad 에서 사용되는 우리 나름의 ListBox UserControl
+    /// </summary>	
+    public class MPListBox2 : UserControl
+    {
+        private const int ITEM_HEIGHT = 40;
+        public List<MPListBoxItem> Items;
+        event EventHandler select;
+
+        /// <summary>
+        /// UI 상의 아이템이 선택될 때 발생하는 Event 입니다.
+        /// </summary>
+        public event EventHandler Select
+        {
+            add { select += value; }
+            remove { select -= value; }
+        }
+
+        private Font font = new Font(FontFamily.GenericMonospace, 15, FontStyle.Bold);
+        private SolidBrush brush = new SolidBrush(Color.Black);
+        private SolidBrush selectedBackgroundBrush = new SolidBrush(Color.Blue);
+        private SolidBrush selectedForegroundBrush = new SolidBrush(Color.White);
+        private SolidBrush backGroundBrush = new SolidBrush(Color.White);
+
+        private int ITEM_TOP_MARGIN = 10;
+
+        int selectedIndex;
+        int topPosition;
+        int mouseDownX;
+        int mouseDownY;
+        int mouseMoveX;
+        int mouseMoveY;
+        StopWatch sw = new StopWatch();
+        Bitmap bufImage;
+        Graphics g;
+        Graphics gg;
+
+        DateTime lastMoveTime;
+
+        int startTopPosition;
+        Thread thread;
+
+        /// <summary>
+        /// Timing constants. This class's code does not read them.
+        /// </summary>
+        internal const float FramesPerSecond = 300f;
+        internal const float SecondsPerFrame = 1.0f / FramesPerSecond;
+
+        public MPListBox2()
+        {
+            Items = new List<MPListBoxItem>();
+            this.BackColor = Color.White;
+            thread = new Thread(animation);
+            gg = this.CreateGraphics();
+        }
+
+        /// <summary>
+        /// Prerenders every row into one bitmap as tall as all the items. Scrolling then copies a
+        /// window of it. Call after Items changes.
+        /// </summary>
+        public void Reset()
+        {
+            topPosition = 0;
+            selectedIndex = -1;
+
+            if (bufImage != null)
+            {
+                bufImage.Dispose();
+                bufImage = null;
+                GC.Collect();
+
+            }
+
+            if (Items.Count == 0)
+            {
+                bufImage = new Bitmap(Width, Height);
+                Graphics ggg = Graphics.FromImage(bufImage);
+                ggg.FillRectangle(new SolidBrush(BackColor), new Rectangle(0, 0, bufImage.Width, bufImage.Height));
+            }
+            else
+            {
+                bufImage = new Bitmap(Width, Items.Count * ITEM_HEIGHT);
+                Graphics ggg = Graphics.FromImage(bufImage);
+                ggg.FillRectangle(new SolidBrush(BackColor), new Rectangle(0, 0, bufImage.Width, bufImage.Height));
+                int i = 0;
+                for (int index = 0; index < Items.Count; index++)
+                {
+                    i = index * ITEM_HEIGHT;
+                    ggg.DrawString(Items[index].Text, font, brush, new RectangleF(0, i + ITEM_TOP_MARGIN, Width, ITEM_HEIGHT - ITEM_TOP_MARGIN));
+                    ggg.DrawLine(new Pen(Color.Gray, 1), 0, i + ITEM_HEIGHT, Width, i + ITEM_HEIGHT);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Shows the window of the prerendered bitmap at topPosition and draws the selection
+        /// highlight over it.
+        /// </summary>
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            long t1 = sw.CurrentTick();
+
+            base.OnPaint(e);
+            
+            if (bufImage == null)
+                Reset();
+            Graphics g = e.Graphics;
+            g.DrawImage(bufImage, new Rectangle(0, 0, this.Width, this.Height), new Rectangle(0, topPosition, this.Width, this.Height), GraphicsUnit.Pixel);
+
+                if (selectedIndex != -1)
+                {
+                    int i = selectedIndex * ITEM_HEIGHT - topPosition;
+                    g.FillRectangle(selectedBackgroundBrush, new Rectangle(0, i, Width, ITEM_HEIGHT));
+                    if (selectedIndex < Items.Count)
+                    {
+                        g.DrawString(Items[selectedIndex].Text, font, selectedForegroundBrush, new RectangleF(0, i + ITEM_TOP_MARGIN, Width, ITEM_HEIGHT - ITEM_TOP_MARGIN));
+                    }
+                }
+
+            Application.DoEvents();
+
+            long t2 = sw.CurrentTick();
+
+            long dt_ms = sw.DeltaTime_ms(t2, t1);
+
+            long minimumInterval = 3;
+            // Holds each paint to at least 3 ms, pumping messages while waiting.
+            if (dt_ms <= minimumInterval)
+            {
+                while (sw.DeltaTime_ms(sw.CurrentTick(), t1) < minimumInterval)
+                {
+                    Thread.Sleep(0);
+                    Application.DoEvents();
+                }
+            }
+
+            Application.DoEvents();
+        }
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+
+
+            int n = topPosition + e.Y;
+
+            selectedIndex = n / ITEM_HEIGHT;
+            
+            mouseDownX = e.X;
+            mouseDownY = e.Y;
+            mouseMoveX = e.X;
+            mouseMoveY = e.Y;
+
+            if (thread != null)
+                thread.Abort();
+            startTopPosition = topPosition;
+            Draw();
+            
+        }
+
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            
+            base.OnMouseMove(e);
+
+            if (Math.Abs(e.Y - mouseMoveY) < 5)
+                return;
+
+            mouseMoveX = e.X;
+            mouseMoveY = e.Y;
+            selectedIndex = -1;
+            int oldPos = topPosition;
+            topPosition = startTopPosition + mouseDownY - e.Y;
+            if (topPosition < 0)
+            {
+                topPosition = 0;
+            }
+            else if ((topPosition > bufImage.Height - this.Height))
+            {
+                topPosition = bufImage.Height - this.Height;
+            }
+
+            if (oldPos == topPosition)
+                return;
+
+            Draw();
+            lastMoveTime = DateTime.Now;
+        }
+
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            
+            base.OnMouseUp(e);
+
+            if (selectedIndex != -1)
+            {
+                MPListBoxSelectEventArgs args = new MPListBoxSelectEventArgs();
+                args.Index = selectedIndex;
+                if (select != null) select(this, args);
+            }
+            else
+            {
+                // DateTime ticks are 100 ns, so this only lets a fling start when release follows
+                // a move within 5 microseconds.
+                if (DateTime.Now.Ticks - lastMoveTime.Ticks > 50)
+                    return;
+                if (thread != null)
+                    thread.Abort();
+                thread = new Thread(animation);
+                thread.Start();
+            }
+
+            
+
+        }
+
+        public void SetItems(string[] strs)
+        {
+            Items.Clear();
+            foreach (string str in strs)
+            {
+                Items.Add(new MPListBoxItem(str));
+            }
+
+            Reset();
+            Draw();
+        }
+
+        /// <summary>
+        /// Fling continues in the drag's direction: 10 fast steps of 10 pixels, then 25 steps of 5
+        /// pixels with growing sleeps. Clamping happens on the UI thread before each draw.
+        /// </summary>
+        private void animation()
+        {
+            for (int i = 0; i < 10; i++)
+            {
+                if (topPosition > startTopPosition)
+                    topPosition += 10;
+                else if (topPosition < startTopPosition)
+                    topPosition -= 10;
+                else
+                    return;
+                Thread.Sleep(10);
+                this.BeginInvoke(new EventHandler((object sender, EventArgs e) =>
+                {
+                    if (topPosition < 0)
+                    {
+                        topPosition = 0;
+                    }
+                    else if ((topPosition > bufImage.Height - this.Height))
+                    {
+                        topPosition = bufImage.Height - this.Height;
+                    }
+                    Draw();
+
+                }));
+            }
+
+            for (int i = 0; i < 25; i++)
+            {
+                if (topPosition > startTopPosition)
+                    topPosition += 5;
+                else
+                    topPosition -= 5;
+                
+                
+                this.BeginInvoke(new EventHandler((object sender, EventArgs e) =>
+                {
+                    if (topPosition < 0)
+                    {
+                        topPosition = 0;
+                    }
+                    else if ((topPosition > bufImage.Height - this.Height))
+                    {
+                        topPosition = bufImage.Height - this.Height;
+                    }
+                    Draw();
+
+                }));
+                if (i < 10)
+                    Thread.Sleep(10);
+                else
+                    Thread.Sleep(10 + i * 5);
+            }
+        }
+
+        /// <summary>
+        /// Draws the current window straight to the screen graphics, outside the paint cycle, with
+        /// the same 3 ms minimum.
+        /// </summary>
+        private void Draw()
+        {
+            
+            long t1 = sw.CurrentTick();
+
+            if (bufImage == null)
+                Reset();
+            gg.DrawImage(bufImage, new Rectangle(0, 0, this.Width, this.Height), new Rectangle(0, topPosition, this.Width, this.Height), GraphicsUnit.Pixel);
+            if (selectedIndex != -1)
+            {
+                int i = selectedIndex * ITEM_HEIGHT - topPosition;
+                gg.FillRectangle(selectedBackgroundBrush, new Rectangle(0, i, Width, ITEM_HEIGHT));
+                if (selectedIndex < Items.Count)
+                {
+                    gg.DrawString(Items[selectedIndex].Text, font, selectedForegroundBrush, new RectangleF(0, i + ITEM_TOP_MARGIN, Width, ITEM_HEIGHT - ITEM_TOP_MARGIN));
+                }
+            }
+
+            Application.DoEvents();
+
+            long t2 = sw.CurrentTick();
+
+            long dt_ms = sw.DeltaTime_ms(t2, t1);
+
+            long minimumInterval = 3;
+            if (dt_ms <= minimumInterval)
+            {
+                while (sw.DeltaTime_ms(sw.CurrentTick(), t1) < minimumInterval)
+                {
+                    Thread.Sleep(0);
+                    Application.DoEvents();
+                }
+            }
+
+            Application.DoEvents();
+        }
+    }
+}

@@ -1,0 +1,268 @@
+using System;
+using System.Text;
+
+namespace MintPadCore.Util
+{
+    /// <summary>
+    /// Tag and attribute strippers for web text. Every search runs on a lower-cased copy while text
+    /// is copied from the original, so matching ignores case and output keeps its casing; tag and
+    /// attribute arguments must be passed in lower case.
+    /// </summary>
+    public class StringUtilLevelTwo
+    {
+        /// <summary>
+        /// Removes each "&lt;tag ... /tag&gt;" span with its content. An unclosed start tag makes
+        /// IndexOf return -1, so next becomes lTag.Length - 1, falls below findstart and ends the
+        /// loop.
+        /// </summary>
+        public static string RemoveTagPairIncludeContent(string substring, string tag)
+        {
+            string lowerString = substring.ToLower();
+            string rTag = "<" + tag;//시작태그
+            string lTag = "/" + tag + ">";//끝태그
+            StringBuilder sb = new StringBuilder();
+            int findstart;
+            int next = 0;
+
+            int count = 0;
+            while ((findstart = lowerString.IndexOf(rTag, next)) != -1)
+            {
+                // Copies the text between the previous match end and this start tag;
+                // SubstringStartEnd with y = x - 1 yields an empty string.
+                sb.Append(SubstringStartEnd(substring, next, findstart-1));
+                next = lowerString.IndexOf(lTag, findstart) + lTag.Length;
+
+                if (next < findstart)
+                    break;
+
+                count++;
+            }
+            // Handles a first start tag with no end tag: everything from that tag onward is kept
+            // as is.
+            if (findstart != -1 && count == 0)
+            {
+                sb.Append(substring.Substring(findstart));
+            }
+            else
+            {
+                sb.Append(substring.Substring(next));
+            }
+
+
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// Same as the single-tag form, but takes literal start and end markers, and has no special
+        /// case for an unclosed first tag.
+        /// </summary>
+        public static string RemoveTagPairIncludeContent(string substring, string startTag, string endTag)
+        {
+            string lowerString = substring.ToLower();
+
+            StringBuilder sb = new StringBuilder();
+            int findstart;
+            int next = 0;
+            while ((findstart = lowerString.IndexOf(startTag, next)) != -1)
+            {
+                sb.Append(SubstringStartEnd(substring, next, findstart - 1));
+                // On a missing end marker next becomes endTag.Length - 1; the loop stops, but the
+                // tail is then appended from that index.
+                next = lowerString.IndexOf(endTag, findstart) + endTag.Length;
+
+                if (next < findstart)
+                    break;
+            }
+            sb.Append(substring.Substring(next));
+
+
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// startTag와 endTag 안의 내용을제거하는 메소드 입니다.
+        /// </summary>
+        /// <param name="substring">대상 문자열</param>
+        /// <param name="tag">시작,끝 tag</param>
+        /// <returns>변환 된 문자열</returns>
+        public static string RemoveTagPairExcludeContent(string substring, string tag)
+        {
+            string lowerString = substring.ToLower();
+            string rTag = "<" + tag;//시작태그
+            string lTag = "/" + tag;//끝태그
+            StringBuilder sb = new StringBuilder();
+            int findstart;
+            int next = 0;
+
+            int s;
+            int n;
+            while ((findstart = lowerString.IndexOf(rTag, next)) != -1)
+            {
+                sb.Append(SubstringStartEnd(substring, next, findstart - 1));
+                // s is the first character after the start tag's closing '>'.
+                s = (lowerString.IndexOf(">", findstart)) + 1;
+                next = lowerString.IndexOf(lTag, s) + lTag.Length;
+                // next moves past the '>' that closes the end tag, so the whole "</tag ...>" is
+                // dropped.
+                next = lowerString.IndexOf(">", next) + 1;
+                // n is the last content character before the '<' of the end tag; for "<b>hi</b>",
+                // s = 3 and n = 4, keeping "hi".
+                n = lowerString.LastIndexOf("<", next) - 1;
+                // Empty content such as "<b></b>" gives n == s - 1, and SubstringStartEnd then
+                // appends an empty string.
+                if (n == s - 1)
+                {
+                    n = n;
+                }
+                else if (n < s)
+                {
+                    // A negative or inverted range means the tag structure was not matched, so
+                    // only the text gathered so far is returned.
+                    return sb.ToString();
+                }
+                sb.Append(SubstringStartEnd(substring, s, n));
+
+                if (next < findstart)
+                    break;
+            }
+            sb.Append(substring.Substring(next));
+            return sb.ToString();
+        }
+        /// <summary>
+        /// substring에서 tag에 해당하는 모든 문자열을 삭제하는 메소드 입니다.
+        /// </summary>
+        /// <param name="substring">대상 문자열</param>
+        /// <param name="tag">삭제할 태그</param>
+        /// <returns>변환 된 문자열</returns>
+        public static string RemoveTagOnly(string substring, string tag)
+        {
+            string lowerString = substring.ToLower();
+            string rTag = "<" + tag;//시작태그
+            string lTag = ">";//끝태그
+            StringBuilder sb = new StringBuilder();
+            int findstart;
+            int next = 0;
+            while ((findstart = lowerString.IndexOf(rTag, next)) != -1)
+            {
+                sb.Append(SubstringStartEnd(substring, next, findstart - 1));
+
+                next = lowerString.IndexOf(lTag, findstart) + lTag.Length;
+
+                if (next < findstart)
+                    break;
+            }
+            sb.Append(substring.Substring(next));
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// Strips double-quoted values first, then single-quoted, then unquoted ones ending at a
+        /// space. The order matters because the unquoted pass would otherwise cut quoted values at
+        /// their first space.
+        /// </summary>
+        public static string RemoveAttribute(string substring, string attribue)
+        {
+            substring = RemoveAttribute(substring, attribue, "\"");
+            substring = RemoveAttribute(substring, attribue, "'");
+            substring = RemoveAttributeFunc(substring, attribue);
+            return substring;
+        }
+
+        public static string RemoveAttribute(string substring, string attribute, string deli)
+        {
+            string lowerString = substring.ToLower();
+            string rTag = attribute + "=" + deli;//시작태그
+            string lTag = deli;//끝태그
+            StringBuilder sb = new StringBuilder();
+            int findstart;
+            int next = 0;
+            while ((findstart = lowerString.IndexOf(rTag, next)) != -1)
+            {
+                sb.Append(SubstringStartEnd(substring, next, findstart - 1));
+
+                // Searches for the closing delimiter after the opening one, so the opening quote
+                // is not matched as the closing quote.
+                next = lowerString.IndexOf(lTag, findstart + rTag.Length) + lTag.Length;
+
+                if (next < findstart)
+                    break;
+            }
+            sb.Append(substring.Substring(next));
+            return sb.ToString();
+        }
+
+        public static string RemoveAttributeFunc(string substring, string attribute)
+        {
+            string lowerString = substring.ToLower();
+            string rTag = attribute + "=";//시작태그
+            StringBuilder sb = new StringBuilder();
+            int findstart;
+            int next = 0;
+            while ((findstart = lowerString.IndexOf(rTag, next)) != -1)
+            {
+                sb.Append(SubstringStartEnd(substring, next, findstart - 1));
+
+                // An unquoted value ends at the next space; the space itself is kept. With no
+                // space, next is -1 and the loop stops.
+                next = lowerString.IndexOf(' ', findstart + rTag.Length);
+
+                if (next < findstart)
+                    break;
+            }
+            sb.Append(substring.Substring(next));
+            return sb.ToString();
+        }
+
+        /// <summary>
+        /// Inclusive range: returns characters x through y, so y = x - 1 gives "" and y &lt; x - 1
+        /// throws.
+        /// </summary>
+        public static string SubstringStartEnd(string str, int x, int y)
+        {
+            return str.Substring(x, y - x + 1);
+        }
+
+        /// <summary>
+        /// substring에서 tag으로 끝나는 위치에 인덱스를 리턴
+        /// 반드시 시작태그는 공백 없이<aa>형태로
+        /// 끝태그는 공백없이 </aa>형태로 되어있어야됨
+        /// </summary>
+        /// <param name="substring">대상 문자열</param>
+        /// <param name="tag">종료태그</param>
+        /// <param name="startx">검색을 시작할 위치 문자열</param>
+        /// <returns>종료 태그의 인덱스</returns>
+        public static int IndexOfEndTag(string substring, string tag, int startx)
+        {
+            string lowerString = substring.ToLower();
+            int x = 0, dumy = startx;
+            int loop = 0;
+
+            while (true)
+            {
+                x = lowerString.IndexOf(tag, dumy);
+                if (substring[x - 1] == '<')
+                {
+                    loop++;
+                }
+                else if (substring[x - 1] == '/')
+                {
+                    loop--;
+                }
+                else
+                {
+                    // A match not directly after '<' or '/' is text, not a tag, and does not
+                    // change depth.
+                    dumy = x + tag.Length;
+                    continue;
+                }
+                dumy = x + tag.Length;
+                if (loop == 0)
+                {
+                    break;
+                }
+            }
+            dumy = lowerString.IndexOf(">", dumy);
+            return dumy;
+        }
+    }
+}
