@@ -3,7 +3,6 @@ namespace MintPadCore.UI
     using System;
     using System.Drawing;
     using MintPadCore.UI;
-    using MintPadCore.Main;
     using System.Windows.Forms;
     using System.Threading;
     using QuateLix.Util.Sound;

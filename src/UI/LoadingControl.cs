@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Threading;
 using System.Reflection;
-using QuateLix.PadBase;
 
 namespace MintPadCore.UI
 {
@@ -87,7 +86,7 @@ namespace MintPadCore.UI
             Thread t = new Thread(new ThreadStart(instance.func));
             t.Start();
 
-            preView = Capture.DoCapture(owner.CreateGraphics(),
+            preView = MintPadCore.UI.Capture.DoCapture(owner.CreateGraphics(),
                 new Rectangle(instance.Location.X, instance.Location.Y, instance.Width, instance.Height));
 
             if (timer == null)

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using VS.Animation;
 using System.Threading;
 
 namespace MintPadCore.UI

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using MintPadCore.Util;
 using MintPadCore.UI;
-using MintPadCore.Main;
 
 namespace MintPadCore.UI
 {

@@ -276,8 +276,8 @@ using System.Text;
 		{
 			StringBuilder sb = new StringBuilder();
 			int startIndex = 0;
-			int beginIndex = 0;
-			while((startIndex = str.IndexOf("<", beginIndex)) != -1)
+			int beginIndex = -1;
+			while((startIndex = str.IndexOf("<", beginIndex+1)) != -1)
 			{
 				if(startIndex != 0)
 				{
@@ -289,7 +289,8 @@ using System.Text;
 					break;
 				}
 			}
-			sb.Append(str.Substring(beginIndex));
+			if(startIndex == -1)
+				sb.Append(str.Substring(beginIndex+1));
 			return sb.ToString().Trim();
 		}
 		

@@ -1,0 +1,9 @@
+namespace MintPadCore.Data
+{
+    public enum HttpDownloadStatus
+    {
+        DOWNLOAD_READY,
+        DOWNLOADING,
+        DOWNLOAD_END
+    }
+}
