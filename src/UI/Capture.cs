@@ -32,6 +32,7 @@ namespace MintPadCore.UI
             IntPtr hdcDest = g.GetHdc();
             //일단 Bitmap위에 원본 영역을 제대로 된 위치에 그려 주고,
             BitBlt(hdcDest, 0, 0, r.Width, r.Height, new System.IntPtr(hdcSrc), r.Left, r.Top, SRCCOPY); 
+            g.ReleaseHdc(hdcDest);
             g.Dispose();
             return captureBitmap;
         }
@@ -50,6 +51,8 @@ namespace MintPadCore.UI
             IntPtr dcSrc = g.GetHdc();
             IntPtr dcDest = captureGraphics.GetHdc();
             BitBlt(dcDest, 0, 0, rect.Width, rect.Height, dcSrc, rect.Left, rect.Top, SRCCOPY);
+            g.ReleaseHdc(dcSrc);
+            captureGraphics.ReleaseHdc(dcDest);
             captureGraphics.Dispose();
             return captureBitmap;
         }
