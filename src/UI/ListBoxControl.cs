@@ -155,8 +155,8 @@ namespace MintPadCore.UI
 			downLogFont.Quality = Microsoft.WindowsCE.Forms.LogFontQuality.CLEARTYPE_QUALITY;
 			downLogFont.PitchAndFamily = Microsoft.WindowsCE.Forms.LogFontPitchAndFamily.Variable | Microsoft.WindowsCE.Forms.LogFontPitchAndFamily.Roman;
 			downLogFont.FaceName = "맑은 고딕";
-			upFont = Font.FromLogFont(upLogFont);
-			downFont = Font.FromLogFont(downLogFont);
+			upFont = new Font(upLogFont.FaceName, upLogFont.Height, GraphicsUnit.Pixel);
+			downFont = new Font(downLogFont.FaceName, downLogFont.Height, GraphicsUnit.Pixel);
 		}
 
 		public void SetItems(string[] strs)

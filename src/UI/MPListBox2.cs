@@ -209,9 +209,8 @@ namespace MintPadCore.UI
             }
             else
             {
-                // DateTime ticks are 100 ns, so this only lets a fling start when release follows
-                // a move within 5 microseconds.
-                if (DateTime.Now.Ticks - lastMoveTime.Ticks > 50)
+                // A fling starts only when the release follows the last move within 50 ms.
+                if ((DateTime.Now - lastMoveTime).TotalMilliseconds > 50)
                     return;
                 if (thread != null)
                     thread.Abort();

@@ -1,0 +1,236 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using MintPadCore.UI;
+using Xunit;
+
+namespace MintPadCore.Tests
+{
+    /// <summary>
+    /// Raises a control's protected mouse handlers as the touch screen would.
+    /// </summary>
+    static class Touch
+    {
+        public static MouseEventArgs At(int x, int y)
+        {
+            return new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
+        }
+
+        static void Raise(Control c, string name, EventArgs e)
+        {
+            typeof(Control).GetMethod(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(c, new object[] { e });
+        }
+
+        public static void Down(Control c, int x, int y) { Raise(c, "OnMouseDown", At(x, y)); }
+        public static void Move(Control c, int x, int y) { Raise(c, "OnMouseMove", At(x, y)); }
+        public static void Up(Control c, int x, int y) { Raise(c, "OnMouseUp", At(x, y)); }
+        public static void DoubleClick(Control c) { Raise(c, "OnDoubleClick", EventArgs.Empty); }
+
+        /// <summary>
+        /// Press, moves in 10 px steps, release: a quick stroke.
+        /// </summary>
+        public static void Stroke(Control c, int x1, int y1, int x2, int y2)
+        {
+            Down(c, x1, y1);
+            for (int i = 1; i <= 10; i++)
+                Move(c, x1 + (x2 - x1) * i / 10, y1 + (y2 - y1) * i / 10);
+            Up(c, x2, y2);
+        }
+
+        public static string[] Rows(int n)
+        {
+            return Enumerable.Range(0, n).Select(i => "row " + i + "|sub " + i).ToArray();
+        }
+    }
+
+    public class ListTests : IDisposable
+    {
+        class PadForm : BaseForm
+        {
+            public PadForm()
+            {
+                ClientSize = new Size(320, 240);
+            }
+        }
+
+        readonly PadForm form = new PadForm();
+
+        public ListTests()
+        {
+            form.Show();
+        }
+
+        public void Dispose()
+        {
+            form.Dispose();
+        }
+
+        T Add<T>(T c) where T : Control
+        {
+            c.Size = new Size(320, 240);
+            form.Controls.Add(c);
+            Ui.Pump(50);
+            return c;
+        }
+
+        static Func<int?> Picked(Action<EventHandler> subscribe)
+        {
+            int? index = null;
+            subscribe((s, e) => index = ((MPListBoxSelectEventArgs)e).Index);
+            return () => index;
+        }
+
+        [Fact]
+        public void ListBoxControlSelectsScrollsAndPassesSideStrokes()
+        {
+            ListBoxControl list = new ListBoxControl(form);
+            form.Controls.Add(list);
+            list.SetItems(Touch.Rows(30));
+            Func<int?> picked = Picked(h => list.Select += h);
+            List<MouseGestureType> side = new List<MouseGestureType>();
+            list.MouseGestureList += (s, e) => side.Add(((MouseGestureEventArgs)e).Type);
+
+            Touch.Down(list, 100, 60);
+            Touch.Up(list, 100, 60);
+            Touch.DoubleClick(list);
+            Assert.Equal(1, picked());
+
+            Touch.Stroke(list, 100, 200, 100, 40);
+            Ui.Pump(1500);
+            Touch.Down(list, 100, 10);
+            Assert.True(list.SelectedIndex > 3);
+            Touch.Up(list, 100, 10);
+
+            Touch.Stroke(list, 20, 100, 220, 100);
+            Touch.Stroke(list, 220, 100, 20, 100);
+            Assert.Equal(new[] { MouseGestureType.RIGHT, MouseGestureType.LEFT }, side.ToArray());
+            list.AllThreadStop();
+        }
+
+        [Fact]
+        public void MPListBoxTapSelects()
+        {
+            MPListBox list = Add(new MPListBox());
+            list.Items.AddRange(Touch.Rows(10).Select(s => new MPListBoxItem(s)));
+            Func<int?> picked = Picked(h => list.Select += h);
+            Touch.Down(list, 100, 50);
+            Touch.Up(list, 100, 50);
+            Assert.Equal(1, picked());
+        }
+
+        [Fact]
+        public void MPListBox2TapSelectsAndQuickReleaseFlings()
+        {
+            MPListBox2 list = Add(new MPListBox2());
+            list.SetItems(Touch.Rows(40));
+            Func<int?> picked = Picked(h => list.Select += h);
+            Touch.Down(list, 100, 50);
+            Touch.Up(list, 100, 50);
+            Assert.Equal(1, picked());
+
+            // The drag alone moves the list 100 px, so a tap at the top would land on row 2.
+            Touch.Stroke(list, 100, 200, 100, 100);
+            Ui.Pump(1500);
+            Touch.Down(list, 100, 5);
+            Touch.Up(list, 100, 5);
+            Assert.True(picked() > 2);
+        }
+
+        [Fact]
+        public void MPListBox3And4SelectOnDoubleTapOnly()
+        {
+            MPListBox3 list3 = Add(new MPListBox3());
+            list3.SetItems(Touch.Rows(10));
+            MPListBox4 list4 = Add(new MPListBox4());
+            list4.SetItems(Touch.Rows(10));
+            foreach (Control list in new Control[] { list3, list4 })
+            {
+                int? index = null;
+                EventHandler h = (s, e) => index = ((MPListBoxSelectEventArgs)e).Index;
+                if (list is MPListBox3) list3.Select += h; else list4.Select += h;
+                Touch.Down(list, 100, 50);
+                Touch.Up(list, 100, 50);
+                Assert.Null(index);
+                Touch.Down(list, 100, 50);
+                Touch.Up(list, 100, 50);
+                Touch.DoubleClick(list);
+                Assert.Equal(1, index);
+            }
+        }
+
+        [Fact]
+        public void MPListBoxItemSplitsAndFitsText()
+        {
+            MPListBoxItem item = new MPListBoxItem("a|b");
+            Assert.Equal("a", item.Text);
+            Assert.Equal("b", item.SubText);
+            Assert.Null(new MPListBoxItem("a").SubText);
+
+            using (Bitmap bmp = new Bitmap(320, 48))
+            using (Graphics g = Graphics.FromImage(bmp))
+            using (Font font = new Font(FontFamily.GenericSansSerif, 12))
+            {
+                float five = g.MeasureString("abcde", font).Width;
+                float six = g.MeasureString("abcdef", font).Width;
+                Assert.Equal("abcde", new MPListBoxItem("abcdefghij").GetBackText(g, font, (int)((five + six) / 2)));
+            }
+        }
+
+        class Pad : BaseControl
+        {
+        }
+
+        [Theory]
+        [InlineData(100, 100, 130, 120, null, 0)]
+        [InlineData(100, 100, 40, 110, MouseGestureType.LEFT, 60)]
+        [InlineData(100, 100, 170, 90, MouseGestureType.RIGHT, 70)]
+        [InlineData(100, 150, 110, 90, MouseGestureType.UP, 60)]
+        [InlineData(100, 90, 95, 170, MouseGestureType.DOWN, 80)]
+        public void BaseControlTurnsStrokesIntoGestures(int x1, int y1, int x2, int y2, MouseGestureType? type, int length)
+        {
+            Pad pad = Add(new Pad());
+            MouseGestureEventArgs gesture = null;
+            pad.MouseGesture += (s, e) => gesture = (MouseGestureEventArgs)e;
+            Touch.Down(pad, x1, y1);
+            Touch.Up(pad, x2, y2);
+            Assert.Equal(type, gesture == null ? (MouseGestureType?)null : gesture.Type);
+            Assert.Equal(length, gesture == null ? 0 : gesture.Value);
+        }
+
+        [Fact]
+        public void LoadingControlShowsWhileTheWorkRuns()
+        {
+            ManualResetEvent release = new ManualResetEvent(false);
+            int worker = 0;
+            LoadingControl.Start(form, () => { worker = Thread.CurrentThread.ManagedThreadId; release.WaitOne(); });
+            Assert.True(Ui.WaitUntil(() => worker != 0, 2000));
+            Assert.NotEqual(Thread.CurrentThread.ManagedThreadId, worker);
+            Assert.Contains(form.Controls.Cast<Control>(), c => c is LoadingControl);
+            release.Set();
+            Assert.True(Ui.WaitUntil(() => !form.Controls.Cast<Control>().Any(c => c is LoadingControl), 2000));
+        }
+
+        [Fact]
+        public void StartingControlSlidesOutAndBack()
+        {
+            StartingControl start = new StartingControl(form);
+            int before = form.Controls.Count;
+            using (Bitmap red = new Bitmap(320, 240))
+            {
+                Graphics.FromImage(red).Clear(Color.Red);
+                start.DoAnimation(true, red);
+                Assert.Equal(new Size(320, 240), start.capture.Size);
+                Assert.Equal(Color.Red.ToArgb(), start.OffImage.GetPixel(160, 120).ToArgb());
+                // The stand-in blit leaves the capture blank: paint it as the screen would be.
+                Graphics.FromImage(start.capture).Clear(Color.Green);
+                start.DoAnimation(false, red);
+                Assert.Equal(Color.Green.ToArgb(), start.OffImage.GetPixel(160, 120).ToArgb());
+            }
+            Assert.Equal(before, form.Controls.Count);
+        }
+    }
+}
