@@ -57,6 +57,20 @@ namespace MintPadCore.Tests
         }
 
         [Fact]
+        public void ProgramStartRunsTheMainFormUntilItCloses()
+        {
+            PadApplication app = new PadApplication();
+            app.ProgramStart(new string[0]);
+            PadForm form = new PadForm();
+            form.Shown += (s, e) => form.BeginInvoke((MethodInvoker)form.Close);
+            app.MainForm = form;
+            string[] args = { "a" };
+            app.ProgramStart(args);
+            Assert.Same(args, app.Argument);
+            Assert.True(form.IsDisposed);
+        }
+
+        [Fact]
         public void ToggleFullHidesMenuAndPutsItBack()
         {
             using (Form form = new Form())

@@ -19,6 +19,11 @@ namespace MintPadCore.Tests
             return new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
         }
 
+        public static void Hover(Control c, int x, int y)
+        {
+            Raise(c, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, x, y, 0));
+        }
+
         static void Raise(Control c, string name, EventArgs e)
         {
             typeof(Control).GetMethod(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
@@ -94,6 +99,8 @@ namespace MintPadCore.Tests
             List<MouseGestureType> side = new List<MouseGestureType>();
             list.MouseGestureList += (s, e) => side.Add(((MouseGestureEventArgs)e).Type);
 
+            // A mouse passing over the list without a button held does not drag it.
+            Touch.Hover(list, 100, 200);
             Touch.Down(list, 100, 60);
             Touch.Up(list, 100, 60);
             Touch.DoubleClick(list);

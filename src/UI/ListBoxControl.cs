@@ -502,11 +502,16 @@ namespace MintPadCore.UI
 
 		/// <summary>
 		/// Movement inside the pressed row still counts as a tap. Leaving it cancels the selection
-		/// and the list follows the finger from where the press began.
+		/// and the list follows the finger from where the press began. A mouse moving with no
+		/// button held is no drag.
 		/// </summary>
 		protected override void OnMouseMove(MouseEventArgs e)
 		{
 			base.OnMouseMove(e);
+			if (e.Button == MouseButtons.None)
+			{
+				return;
+			}
 			if (SelectedIndex != -1)
 			{
 				int position = topPosition + mouseDownY;
