@@ -15,6 +15,11 @@ namespace Util.Naver
 		/// Cached once per process; a null result is retried on the next download.
 		/// </summary>
 		static string LoginCookie;
+
+		/// <summary>
+		/// The sign-in service's login address.
+		/// </summary>
+		public static string LoginAddress = "https://nid.naver.com/nidlogin.login";
 		
 		/// <summary>
 		/// Returns the Set-Cookie pairs of the login response joined by spaces, or null if there is
@@ -30,7 +35,7 @@ namespace Util.Naver
 			try
 			{
 				StringBuilder url = new StringBuilder();
-				url.Append("https://nid.naver.com/nidlogin.login?");
+				url.Append(LoginAddress + "?");
 				url.Append("url=http://cafe.naver.com");
 				url.Append("&cert=no");
 				url.Append("&nomap=0");
