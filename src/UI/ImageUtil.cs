@@ -36,7 +36,7 @@ namespace MintPadCore.UI
 			Bitmap img = null;
 			try
 			{
-				img = new Bitmap(imgStream);
+				img = (Bitmap)Image.FromStream(imgStream);
 			}
 			catch (Exception)
 			{

@@ -101,7 +101,7 @@ namespace MintPadCore.Util
 			Bitmap ret = null;
 			try
 			{
-				ret = new Bitmap(ms);
+				ret = (Bitmap)Image.FromStream(ms);
 
 			}
 			catch
@@ -135,7 +135,7 @@ namespace MintPadCore.Util
 			Bitmap ret = null;
 			try
 			{
-				ret = new Bitmap(ms);
+				ret = (Bitmap)Image.FromStream(ms);
 
 			}
 			catch

@@ -130,7 +130,7 @@ namespace MintPadCore.Util
 				{
 					// With no existing file, every entry is written out in enumeration order.
 					ms = new MemoryStream();
-					sw = new StreamWriter(ms);
+					sw = new StreamWriter(ms, Encoding.GetEncoding(949));
 					
 					IDictionaryEnumerator ide = hash.GetEnumerator();
 					while(ide.MoveNext())
