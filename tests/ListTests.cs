@@ -138,6 +138,10 @@ namespace MintPadCore.Tests
             Touch.Down(list, 100, 50);
             Touch.Up(list, 100, 50);
             Assert.Equal(1, picked());
+            Touch.Hover(list, 100, 10);
+            Touch.Down(list, 100, 50);
+            Touch.Up(list, 100, 50);
+            Assert.Equal(1, picked());
 
             // The drag alone moves the list 100 px, so a tap at the top would land on row 2.
             Touch.Stroke(list, 100, 200, 100, 100);
@@ -150,15 +154,18 @@ namespace MintPadCore.Tests
         [Fact]
         public void MPListBox3And4SelectOnDoubleTapOnly()
         {
-            MPListBox3 list3 = Add(new MPListBox3());
+            // Items are set before the lists are shown, as a program does.
+            MPListBox3 list3 = new MPListBox3();
             list3.SetItems(Touch.Rows(10));
-            MPListBox4 list4 = Add(new MPListBox4());
+            MPListBox4 list4 = new MPListBox4();
+            list4.Size = new Size(320, 240);
             list4.SetItems(Touch.Rows(10));
-            foreach (Control list in new Control[] { list3, list4 })
+            foreach (Control list in new Control[] { Add(list3), Add(list4) })
             {
                 int? index = null;
                 EventHandler h = (s, e) => index = ((MPListBoxSelectEventArgs)e).Index;
                 if (list is MPListBox3) list3.Select += h; else list4.Select += h;
+                Touch.Hover(list, 100, 200);
                 Touch.Down(list, 100, 50);
                 Touch.Up(list, 100, 50);
                 Assert.Null(index);
@@ -189,6 +196,14 @@ namespace MintPadCore.Tests
 
         class Pad : BaseControl
         {
+            public RectangleF ScreenClip { get { return onGraphics.VisibleClipBounds; } }
+        }
+
+        [Fact]
+        public void BaseControlDrawsToItsWholeSizeAfterAResize()
+        {
+            Pad pad = Add(new Pad());
+            Assert.Equal(new SizeF(320, 240), pad.ScreenClip.Size);
         }
 
         [Theory]

@@ -73,6 +73,20 @@ namespace MintPadCore.UI
 		}
 
 		/// <summary>
+		/// The screen Graphics is made again at the new size: one made before keeps drawing within
+		/// the size the control had then.
+		/// </summary>
+		protected override void OnResize(EventArgs e)
+		{
+			base.OnResize(e);
+			if (onGraphics != null)
+			{
+				onGraphics.Dispose();
+				onGraphics = CreateGraphics();
+			}
+		}
+
+		/// <summary>
 		/// Creates the buffer on the first call only, sized to the control at that moment; later
 		/// size changes do not resize it. offGraphics stays null until this runs.
 		/// </summary>

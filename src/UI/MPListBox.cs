@@ -118,6 +118,9 @@ namespace MintPadCore.UI
         protected override void OnMouseMove(MouseEventArgs e)
         {
             base.OnMouseMove(e);
+            // A mouse moving with no button held is no drag.
+            if (e.Button == MouseButtons.None)
+                return;
             // Moves under 5 pixels keep the touch as a tap, so the row stays selected.
             if (Math.Abs(e.Y - mouseMoveY) < 5)
                 return;

@@ -146,6 +146,20 @@ namespace MintPadCore.UI
             Application.DoEvents();
         }
 
+        /// <summary>
+        /// The screen Graphics is made again at the new size: one made before keeps drawing within
+        /// the size the control had then.
+        /// </summary>
+        protected override void OnResize(EventArgs e)
+        {
+            base.OnResize(e);
+            if (gg != null)
+            {
+                gg.Dispose();
+                gg = this.CreateGraphics();
+            }
+        }
+
         protected override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
@@ -171,6 +185,9 @@ namespace MintPadCore.UI
         {
             
             base.OnMouseMove(e);
+            // A mouse moving with no button held is no drag.
+            if (e.Button == MouseButtons.None)
+                return;
 
             if (Math.Abs(e.Y - mouseMoveY) < 5)
                 return;

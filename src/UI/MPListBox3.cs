@@ -120,9 +120,26 @@ namespace MintPadCore.UI
             Draw();
         }
 
+        /// <summary>
+        /// The screen Graphics is made again at the new size: one made before keeps drawing within
+        /// the size the control had then.
+        /// </summary>
+        protected override void OnResize(EventArgs e)
+        {
+            base.OnResize(e);
+            if (onGraphics != null)
+            {
+                onGraphics.Dispose();
+                onGraphics = CreateGraphics();
+            }
+        }
+
         protected override void OnMouseMove(MouseEventArgs e)
         {
             base.OnMouseMove(e);
+            // A mouse moving with no button held is no drag.
+            if (e.Button == MouseButtons.None)
+                return;
 
             // Moves under 10 pixels from the last sample count as a press, so the row stays
             // selected and a double-tap can still fire.
@@ -396,9 +413,12 @@ namespace MintPadCore.UI
         /// <summary>
         /// Draws the visible rows into the back buffer and copies it to the screen. A negative
         /// offset shows blank space above row 0, because rows with negative indexes are skipped.
+        /// Before the first paint there is no back buffer, and that paint draws the rows.
         /// </summary>
         private void Draw()
         {
+            if (offGraphics == null)
+                return;
             offGraphics.FillRectangle(new SolidBrush(BackColor), new Rectangle(0, 0, Width, Height));
 
             int i = 0;

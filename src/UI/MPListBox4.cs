@@ -167,6 +167,11 @@ namespace MintPadCore.UI
         protected override void OnMouseMove(MouseEventArgs e)
         {
             base.OnMouseMove(e);
+            // A mouse moving with no button held is no drag.
+            if (e.Button == MouseButtons.None)
+            {
+                return;
+            }
             // Moves under 10 px count as jitter so a tap still selects; they are not recorded as
             // drag samples.
             if (Math.Abs(e.Y - this.mouseMoveY) < 10)
