@@ -49,10 +49,17 @@ namespace MintPadCore.Tests
                 Assert.Equal(Point.Empty, form.CurrentPanel.Location + (Size)second.Location);
 
                 form.Show_Loading();
-                Assert.IsType<LoadingPanel>(form.Controls[0]);
+                LoadingPanel panel = Assert.IsType<LoadingPanel>(form.Controls[0]);
                 Assert.True(Ui.WaitUntil(() => form.Ticks > 0, 2000));
+                // ThreadRun adds a dot to its text on each redraw while the panel shows.
+                System.Reflection.FieldInfo text = typeof(LoadingPanel).GetField("str", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                Assert.True(Ui.WaitUntil(() => ((string)text.GetValue(panel)).EndsWith(".."), 2000));
                 form.Hide_Loading();
                 Assert.DoesNotContain(form.Controls.Cast<Control>(), c => c is LoadingPanel);
+                Ui.Pump(50);
+                string stopped = (string)text.GetValue(panel);
+                Ui.Pump(300);
+                Assert.Equal(stopped, text.GetValue(panel));
             }
         }
 

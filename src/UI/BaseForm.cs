@@ -271,6 +271,8 @@ namespace MintPadCore.UI
             this.Controls.Add(loadingPanel);
             loadingPanel.BringToFront();
             this.Refresh();
+            loadingThread = new Thread(new ThreadStart(loadingPanel.ThreadRun));
+            loadingThread.Start();
         }
 
         protected virtual void myTimer_Tick(object sender, EventArgs e)
@@ -285,6 +287,8 @@ namespace MintPadCore.UI
         {
             if(myTimer != null)
                 myTimer.Dispose();
+            if(loadingThread != null)
+                loadingThread.Abort();
             loadingThread = null;
             loadingPanel.Dispose();
             loadingPanel = null;
