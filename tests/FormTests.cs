@@ -11,26 +11,6 @@ namespace MintPadCore.Tests
 {
     public class FormTests
     {
-        class PadForm : BaseForm
-        {
-            public int Ticks;
-
-            public PadForm()
-            {
-                Size = new Size(320, 240);
-            }
-
-            public void Current(Panel p) { SetCurrentPanel(p); }
-            public void Slide(Panel o, Panel n, ChangeMethod m) { PlayAnimation(o, n, m); }
-            public void Show_Loading() { ShowLoading(); }
-            public void Hide_Loading() { HideLoading(); }
-
-            protected override void myTimer_Tick(object sender, System.EventArgs e)
-            {
-                Ticks++;
-            }
-        }
-
         [Fact]
         public void BaseFormSwapsPanelsAndShowsLoading()
         {

@@ -54,14 +54,6 @@ namespace MintPadCore.Tests
 
     public class ListTests : IDisposable
     {
-        class PadForm : BaseForm
-        {
-            public PadForm()
-            {
-                ClientSize = new Size(320, 240);
-            }
-        }
-
         readonly PadForm form = new PadForm();
 
         public ListTests()

@@ -1,9 +1,35 @@
 using System;
 using System.Diagnostics;
+using System.Drawing;
 using System.Windows.Forms;
+using MintPadCore.UI;
 
 namespace MintPadCore.Tests
 {
+    /// <summary>
+    /// A pad screen at (0,0), 320x240, with BaseForm's protected calls opened to the tests.
+    /// </summary>
+    class PadForm : BaseForm
+    {
+        public int Ticks;
+
+        public PadForm()
+        {
+            StartPosition = FormStartPosition.Manual;
+            Bounds = new Rectangle(0, 0, 320, 240);
+        }
+
+        public void Current(Panel p) { SetCurrentPanel(p); }
+        public void Slide(Panel o, Panel n, ChangeMethod m) { PlayAnimation(o, n, m); }
+        public void Show_Loading() { ShowLoading(); }
+        public void Hide_Loading() { HideLoading(); }
+
+        protected override void myTimer_Tick(object sender, EventArgs e)
+        {
+            Ticks++;
+        }
+    }
+
     /// <summary>
     /// Pumps the test thread's message queue, so timers and BeginInvoke calls run.
     /// </summary>

@@ -14,15 +14,6 @@ namespace MintPadCore.Tests
 {
     public class UtilTests
     {
-        class PadForm : BaseForm
-        {
-            public PadForm()
-            {
-                StartPosition = FormStartPosition.Manual;
-                Bounds = new Rectangle(0, 0, 320, 240);
-            }
-        }
-
         static T OpenForm<T>() where T : Form
         {
             return Application.OpenForms.OfType<T>().LastOrDefault();
