@@ -27,6 +27,15 @@ namespace MintPadCore.Tests
                 form.Slide(first, second, BaseForm.ChangeMethod.LEFT);
                 Assert.Same(form.CurrentPanel, second.Parent);
                 Assert.Equal(Point.Empty, form.CurrentPanel.Location + (Size)second.Location);
+                // UP ends on the new panel; UP_NO and DOWN_NO bounce back onto the old one.
+                Panel third = new Panel { Size = new Size(320, 240) };
+                form.Slide(second, third, BaseForm.ChangeMethod.UP);
+                Assert.Equal(Point.Empty, form.CurrentPanel.Location + (Size)third.Location);
+                foreach (BaseForm.ChangeMethod bounce in new[] { BaseForm.ChangeMethod.UP_NO, BaseForm.ChangeMethod.DOWN_NO })
+                {
+                    form.Slide(third, new Panel { Size = new Size(320, 240) }, bounce);
+                    Assert.Equal(Point.Empty, form.CurrentPanel.Location + (Size)third.Location);
+                }
 
                 form.Show_Loading();
                 LoadingPanel panel = Assert.IsType<LoadingPanel>(form.Controls[0]);

@@ -209,6 +209,8 @@ namespace MintPadCore.Tests
             Pad pad = Add(new Pad());
             MouseGestureEventArgs gesture = null;
             pad.MouseGesture += (s, e) => gesture = (MouseGestureEventArgs)e;
+            // A mouse passing just before the press is no part of the stroke.
+            Touch.Hover(pad, (x1 + x2) / 2, (y1 + y2) / 2);
             Touch.Down(pad, x1, y1);
             Touch.Up(pad, x2, y2);
             Assert.Equal(type, gesture == null ? (MouseGestureType?)null : gesture.Type);

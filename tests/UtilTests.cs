@@ -44,18 +44,23 @@ namespace MintPadCore.Tests
         }
 
         [Fact]
-        public void UtilLoadingFormPopsUpFullFromAWorker()
+        public void UtilLoadingFormPopsUpFromAWorker()
         {
-            using (Form parent = new Form())
+            using (PadForm parent = new PadForm())
             {
                 parent.Show();
-                OnWorker(() => MintPadCore.Util.LoadingForm.ShowLoading(parent, true));
-                MintPadCore.Util.LoadingForm popup = OpenForm<MintPadCore.Util.LoadingForm>();
-                Assert.True(popup.Visible);
-                Assert.Contains("로딩중입니다.", popup.Controls.OfType<Label>().Single().Text);
-                OnWorker(() => MintPadCore.Util.LoadingForm.HideLoading());
-                Assert.False(popup.Visible);
-                popup.Dispose();
+                foreach (bool full in new[] { true, false })
+                {
+                    OnWorker(() => MintPadCore.Util.LoadingForm.ShowLoading(parent, full));
+                    MintPadCore.Util.LoadingForm popup = OpenForm<MintPadCore.Util.LoadingForm>();
+                    Assert.True(popup.Visible);
+                    Assert.Contains("로딩중입니다.", popup.Controls.OfType<Label>().Single().Text);
+                    if (!full)
+                        Assert.Equal(new Point(85, 90), popup.Location);
+                    OnWorker(() => MintPadCore.Util.LoadingForm.HideLoading());
+                    Assert.False(popup.Visible);
+                    popup.Dispose();
+                }
             }
         }
 
@@ -141,11 +146,18 @@ namespace MintPadCore.Tests
         }
 
         [Fact]
-        public void ShareFormCloseHidesAndShowsAgain()
+        public void ShareFormCloseHidesAndShowsAgainAndDropsItsList()
         {
             using (Shared form = new Shared())
             {
+                ComboBox combo = new ComboBox();
+                combo.Items.AddRange(new object[] { "a", "b" });
+                form.Controls.Add(combo);
                 form.Show();
+                ShareForm.DropDown(combo);
+                Assert.True(combo.DroppedDown);
+                ShareForm.DropUp(combo);
+                Assert.False(combo.DroppedDown);
                 form.Close_Click();
                 Assert.False(form.Visible);
                 Assert.False(form.IsDisposed);

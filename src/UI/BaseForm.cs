@@ -111,8 +111,8 @@ namespace MintPadCore.UI
                 newPanel.Location = new Point(0, 240);
 
                 animaterPanel.Location = new Point(0, 0);
-                // Moves up 24 pixels per frame, from 0 to -216.
-                for (int i = 1; i < 10; i++)
+                // Moves up 24 pixels per frame, from 0 to -240.
+                for (int i = 1; i < 11; i++)
                 {
                     animaterPanel.Location = new Point(0, -24 * i);
                     animaterPanel.Refresh();
@@ -126,14 +126,14 @@ namespace MintPadCore.UI
                 newPanel.Location = new Point(0, 240);
 
                 animaterPanel.Location = new Point(0, 0);
-                // Rises 96 pixels, then drops back to -24, so the move bounces instead of
+                // Rises 96 pixels, then drops back to 0, so the move bounces instead of
                 // switching screens.
                 for (int i = 1; i < 5; i++)
                 {
                     animaterPanel.Location = new Point(0, -24 * i);
                     animaterPanel.Refresh();
                 }
-                for (int i = 3; i > 0; i--)
+                for (int i = 3; i >= 0; i--)
                 {
                     animaterPanel.Location = new Point(0, -24 * i);
                     animaterPanel.Refresh();
@@ -167,13 +167,13 @@ namespace MintPadCore.UI
 
                 animaterPanel.Location = new Point(0, -240);
 
-                // Bounce version: it goes from -240 to -144, then back to -168.
+                // Bounce version: it goes from -240 to -144, then back to -240.
                 for (int i = 1; i < 5; i++)
                 {
                     animaterPanel.Location = new Point(0, -240 + 24 * i);
                     animaterPanel.Refresh();
                 }
-                for (int i = 3; i > 0; i--)
+                for (int i = 3; i >= 0; i--)
                 {
                     animaterPanel.Location = new Point(0, -240 + 24 * i);
                     animaterPanel.Refresh();

@@ -131,6 +131,9 @@ namespace MintPadCore.UI
 		protected override void OnMouseMove(MouseEventArgs e)
 		{
 			base.OnMouseMove(e);
+			// A mouse moving with no button held is no part of a stroke.
+			if (e.Button == MouseButtons.None)
+				return;
             mouseEventStack.Push(new MouseEvent(MouseEventType.MOVE, new Point(e.X, e.Y)));
 		}
 

@@ -24,8 +24,7 @@ namespace MintPadCore.UI
 
         string str = "로딩중";
         /// <summary>
-        /// Loops until the thread is aborted, redrawing every 100 ms. The dots are added to str,
-        /// but Draw always shows the fixed text.
+        /// Loops until the thread is aborted, redrawing every 100 ms with one more dot each time.
         /// </summary>
         public void ThreadRun()
         {
@@ -42,7 +41,7 @@ namespace MintPadCore.UI
 
         void Draw()
         {
-            this.g.DrawString("로딩중",
+            this.g.DrawString(str,
                new System.Drawing.Font(System.Drawing.FontFamily.GenericMonospace, 10, System.Drawing.FontStyle.Bold),
                new System.Drawing.SolidBrush(System.Drawing.Color.Black),
                new System.Drawing.RectangleF(0, 0, this.Width, this.Height));

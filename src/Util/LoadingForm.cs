@@ -37,6 +37,7 @@ namespace MintPadCore.Util
             // The size is set after InitializeComponent so it overrides any designer scaling.
             this.Size = new System.Drawing.Size(150, 60);
             // The popup is centred on p in screen coordinates: X = p.X + (p.Width - 150) / 2.
+            this.StartPosition = FormStartPosition.Manual;
             this.Location = new System.Drawing.Point(p.Location.X + ((p.Width - this.Width) / 2), ((p.Height - this.Height) / 2) + p.Location.Y);
             this.label1.Text = "\n로딩중입니다.";
             this.label1.Size = new System.Drawing.Size(150, 60);

@@ -36,12 +36,14 @@ namespace MintPadCore.Util
 		public static void DropDown(ComboBox comboBox)
 		{
 			comboBox.Focus();
+			comboBox.DroppedDown = true;
 			bool isDesktop = Platform.IsDesktopWindows;
 		}
 		
 		public static void DropUp(ComboBox comboBox)
 		{
 			comboBox.Focus();
+			comboBox.DroppedDown = false;
 			bool isDesktop = Platform.IsDesktopWindows;
 		}
 
