@@ -30,18 +30,21 @@ namespace MintPadCore.Tests
         }
 
         [Fact]
-        public void HighGEventShakesAndStopEndsTheThread()
+        public void HighGEventShakesAfterEachStartAndStopEndsTheThread()
         {
-            ManualResetEvent shaken = new ManualResetEvent(false);
+            AutoResetEvent shaken = new AutoResetEvent(false);
             EventHandler handler = (s, e) => shaken.Set();
             GSensorManager.GSenseShake += handler;
             try
             {
                 GSensorManager.Init();
-                GSensorManager.Start(true);
-                smb380device.RaiseHighGEvent();
-                Assert.True(shaken.WaitOne(2000));
-                Assert.True(Task.Run(() => GSensorManager.Stop()).Wait(5000));
+                for (int run = 0; run < 2; run++)
+                {
+                    GSensorManager.Start(true);
+                    smb380device.RaiseHighGEvent();
+                    Assert.True(shaken.WaitOne(2000));
+                    Assert.True(Task.Run(() => GSensorManager.Stop()).Wait(5000));
+                }
             }
             finally
             {

@@ -141,6 +141,14 @@ namespace MintPadCore.Tests
             Touch.Down(list, 100, 5);
             Touch.Up(list, 100, 5);
             Assert.True(picked() > 2);
+
+            // A few rows after many: the drag has nowhere to go, and the rows stay in place.
+            list.SetItems(Touch.Rows(3));
+            Touch.Stroke(list, 100, 150, 100, 50);
+            Ui.Pump(1000);
+            Touch.Down(list, 100, 50);
+            Touch.Up(list, 100, 50);
+            Assert.Equal(1, picked());
         }
 
         [Fact]
@@ -166,6 +174,13 @@ namespace MintPadCore.Tests
                 Touch.DoubleClick(list);
                 Assert.Equal(1, index);
             }
+
+            // Pulled 90 px past its top, MPListBox3 leaves blank space above row 0's top line.
+            Touch.Down(list3, 100, 10);
+            Touch.Move(list3, 100, 100);
+            Bitmap drawn = (Bitmap)typeof(MPListBox3).GetField("bufImage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(list3);
+            Assert.Equal(Color.White.ToArgb(), drawn.GetPixel(5, 50).ToArgb());
+            Assert.Equal(Color.Gray.ToArgb(), drawn.GetPixel(5, 90).ToArgb());
         }
 
         [Fact]

@@ -147,6 +147,9 @@ namespace MintPadCore.GSensor
 
 		private static void CreateInterruptThread()
 		{
+			// Cleared for each new thread, so a Start after a Stop runs it again.
+			_shouldStop = false;
+			_threadStart = false;
 			intthread_handle = new Thread(new ThreadStart(InterruptThread));
 			// Background, so it never keeps the process alive on exit.
 			intthread_handle.IsBackground = true;

@@ -64,8 +64,8 @@ namespace MintPadCore.UI
         }
 
         /// <summary>
-        /// Prerenders every row into one bitmap as tall as all the items. Scrolling then copies a
-        /// window of it. Call after Items changes.
+        /// Prerenders every row into one bitmap as tall as all the items, and at least as tall as
+        /// the control. Scrolling then copies a window of it. Call after Items changes.
         /// </summary>
         public void Reset()
         {
@@ -88,7 +88,7 @@ namespace MintPadCore.UI
             }
             else
             {
-                bufImage = new Bitmap(Width, Items.Count * ITEM_HEIGHT);
+                bufImage = new Bitmap(Width, Math.Max(Height, Items.Count * ITEM_HEIGHT));
                 Graphics ggg = Graphics.FromImage(bufImage);
                 ggg.FillRectangle(new SolidBrush(BackColor), new Rectangle(0, 0, bufImage.Width, bufImage.Height));
                 int i = 0;

@@ -412,7 +412,8 @@ namespace MintPadCore.UI
 
         /// <summary>
         /// Draws the visible rows into the back buffer and copies it to the screen. A negative
-        /// offset shows blank space above row 0, because rows with negative indexes are skipped.
+        /// offset shows blank space above row 0, because rows with negative indexes are skipped,
+        /// each moving the drawing position down by a row.
         /// Before the first paint there is no back buffer, and that paint draws the rows.
         /// </summary>
         private void Draw()
@@ -429,7 +430,10 @@ namespace MintPadCore.UI
             for (int index = startIndex; index < Items.Count; index++)
             {
                 if (index < 0)
+                {
+                    i += ITEM_HEIGHT;
                     continue;
+                }
                 if (selectedIndex == index)
                 {
                     offGraphics.FillRectangle(selectedBackgroundBrush, new Rectangle(0, i, Width, ITEM_HEIGHT));
