@@ -44,11 +44,29 @@ namespace MintPadCore.Tests
         }
 
         [Fact]
+        public void HtmlUtilRemoveLoopsKeepTheTextAroundWhatTheyRemove()
+        {
+            Assert.Equal("abdegh", HtmlUtil.RemoveOnlyComment("ab<!--c-->de<!--f-->gh"));
+            Assert.Equal("no comment here", HtmlUtil.RemoveOnlyComment("no comment here"));
+            Assert.Equal("abcdef", HtmlUtil.RemoveTagUpgrade("ab<style>p{}</style>cd<style>q</style>ef", "style"));
+            Assert.Equal("x", HtmlUtil.RemoveTagUpgrade("<style>q</style>x", "style"));
+            Assert.Equal("plain", HtmlUtil.RemoveTagUpgrade("plain", "style"));
+            Assert.Equal("var a=1; function f(x) var b=2;", HtmlUtil.RemoveJavascriptFunction("var a=1; function f(x){return x;} var b=2;"));
+            Assert.Equal("var a=1;", HtmlUtil.RemoveJavascriptFunction("var a=1;"));
+            Assert.Equal("ab<b>bold</b> and it<br>cd", HtmlUtil.RemoveAllTagExceptTag("ab<b>bold</b> and <i>it</i><br>cd", new[] { "b" }));
+            Assert.Equal("text  end", HtmlUtil.RemoveImgTag("<img src=a><img src=b>text <img src=c> end"));
+            Assert.Equal("rest", HtmlUtil.RemoveTagUpgradeRss("<item>a</item>rest", "item"));
+        }
+
+        [Fact]
         public void HtmlUtilUnclosedTags()
         {
             Assert.Equal("a", HtmlUtil.RemoveTag("a<script>x", "script"));
             Assert.Equal("Hello", HtmlUtil.RemoveAllTag("<p>Hello<b"));
             Assert.Equal("x y", HtmlUtil.RemoveAllTag("x <b>y</b>"));
+            Assert.Equal("ab<b>x", HtmlUtil.RemoveAllTagExceptTag("ab<b>x<i", new[] { "b" }));
+            Assert.Equal("abcdefgh", HtmlUtil.RemoveTagUpgrade("abcdefgh<style>x", "style"));
+            Assert.Equal("<img x", HtmlUtil.RemoveImgTag("<img x"));
         }
 
         [Fact]

@@ -106,14 +106,14 @@ using System.Text;
 			int startIndex = 0;
 			int beginIndex = 0;
 			StringBuilder strB = new StringBuilder();
-			while((startIndex = str.ToLower().IndexOf(strHeader, beginIndex+1)) != -1)
+			while((startIndex = str.ToLower().IndexOf(strHeader, beginIndex)) != -1)
 			{
 				strB.Append(str.Substring(beginIndex, startIndex-beginIndex));
-				// With no closing '>', IndexOf gives -1, so beginIndex becomes 0 and falls below
+				// With no closing '>', IndexOf gives -1, so beginIndex becomes 0, at or below
 				// startIndex, which ends the loop.
 				beginIndex = str.IndexOf(strTail, startIndex+1)+strTail.Length;
 				//마지막 >가 없을경우를 대비함.
-				if(beginIndex < startIndex)
+				if(beginIndex <= startIndex)
 				{
 					break;
 				}
@@ -173,12 +173,13 @@ using System.Text;
 			StringBuilder strB = new StringBuilder();
 			int endIndex = 0;
 			int beginIndex = 0;
-			while((beginIndex = str.IndexOf("<!--", endIndex+1)) != -1)
+			while((beginIndex = str.IndexOf("<!--", endIndex)) != -1)
 			{
-				strB.Append(str.Substring(endIndex, beginIndex-endIndex-1));
-				endIndex = (str.IndexOf("-->", beginIndex+1)+4);
+				strB.Append(str.Substring(endIndex, beginIndex-endIndex));
+				endIndex = (str.IndexOf("-->", beginIndex+1)+3);
 			}
 
+			strB.Append(str.Substring(endIndex));
 			return strB.ToString();
 		}
 
@@ -197,9 +198,9 @@ using System.Text;
 			int endIndex = 0;
 			int beginIndex = 0;
 			// Removes each "<tag ... /tag>" block, for whole <style> or <script> elements.
-			while((beginIndex = str.IndexOf(strHeader, endIndex+1)) != -1)
+			while((beginIndex = str.IndexOf(strHeader, endIndex)) != -1)
 			{
-				strB.Append(str.Substring(endIndex, beginIndex-endIndex-1));
+				strB.Append(str.Substring(endIndex, beginIndex-endIndex));
 				endIndex = (str.IndexOf(strTail, beginIndex+1)+strTail.Length);
 				if(endIndex < beginIndex)
 				{
@@ -207,6 +208,8 @@ using System.Text;
 				}
 			}
 
+			if(beginIndex == -1)
+				strB.Append(str.Substring(endIndex));
 			return strB.ToString();
 		}
 
@@ -217,10 +220,10 @@ using System.Text;
 			StringBuilder strB = new StringBuilder();
 			int endIndex = 0;
 			int beginIndex = 0;
-			while((beginIndex = str.IndexOf(strHeader, endIndex+1)) != -1)
+			while((beginIndex = str.IndexOf(strHeader, endIndex)) != -1)
 			{
 				beginIndex = str.IndexOf("{", beginIndex+1);
-				strB.Append(str.Substring(endIndex, beginIndex-endIndex-1));
+				strB.Append(str.Substring(endIndex, beginIndex-endIndex));
 				endIndex = (str.IndexOf(strTail, beginIndex+1)+strTail.Length);
 				if(endIndex < beginIndex)
 				{
@@ -228,6 +231,8 @@ using System.Text;
 				}
 			}
 
+			if(beginIndex == -1)
+				strB.Append(str.Substring(endIndex));
 			return strB.ToString();
 		}
 
@@ -240,13 +245,13 @@ using System.Text;
 		{
 			StringBuilder sb = new StringBuilder();
 			int startIndex = 0;
-			int beginIndex = 0;
+			int beginIndex = -1;
 			string temp = null;
-			while((startIndex = str.IndexOf("<", beginIndex)) != -1)
+			while((startIndex = str.IndexOf("<", beginIndex+1)) != -1)
 			{
 				if(startIndex != 0)
 				{
-					// beginIndex points at the previous '>', so the +1 skips it.
+					// The text since the previous '>' (or the start) is kept.
 					sb.Append(str.Substring(beginIndex+1, startIndex-beginIndex-1));
 				}
 				beginIndex = str.IndexOf(">", startIndex+1);
@@ -265,6 +270,8 @@ using System.Text;
 					}
 				}
 			}
+			if(startIndex == -1)
+				sb.Append(str.Substring(beginIndex+1));
 			return sb.ToString();
 		}
 
@@ -309,7 +316,7 @@ using System.Text;
 			StringBuilder strB = new StringBuilder();
 			int endIndex = 0;
 			int beginIndex = 0;
-			while((beginIndex = str.IndexOf(strHeader, endIndex+1)) != -1)
+			while((beginIndex = str.IndexOf(strHeader, endIndex)) != -1)
 			{
 				strB.Append(str.Substring(endIndex, beginIndex-endIndex));
 				endIndex = (str.IndexOf(strTail, beginIndex+1)+strTail.Length);
@@ -318,7 +325,7 @@ using System.Text;
 					break;
 				}
 			}
-			// Unlike RemoveTagUpgrade, the text after the last removed block is kept.
+			// The text after the last removed block is kept.
 			strB.Append(str.Substring(endIndex));
 			return strB.ToString();
 		}
