@@ -102,15 +102,14 @@ namespace MintPadCore.UI
 
         public static void End()
         {
-            if (timer != null)
-            {
-                timer.Enabled = false;
-            }
-            
-            // End is called from the worker thread, so removing the control is marshalled onto the
-            // owner's UI thread.
+            // End is called from the worker thread, so stopping the timer and removing the control
+            // are marshalled onto the owner's UI thread.
             owner.Invoke(new EventHandler(delegate(Object o, EventArgs e)
                    {
+                       if (timer != null)
+                       {
+                           timer.Enabled = false;
+                       }
                        owner.Controls.Remove(instance);
                        owner.Refresh();
                    }));
