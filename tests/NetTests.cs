@@ -96,9 +96,12 @@ namespace MintPadCore.Tests
             int refusing = FreePort();
             Process refuser = SignIn(refusing, "other", "secret", folder);
             int accepting = FreePort();
-            Process signin = SignIn(accepting, "sample_user", "PASSWORD_PLACEHOLDER", folder);
+            Process signin = SignIn(accepting, "pad_user", "pad_pw", folder);
             try
             {
+                // The account is a setting of the program's.
+                NaverLogin.LoginId = "pad_user";
+                NaverLogin.LoginPassword = "pad_pw";
                 string url = "http://127.0.0.1:" + accepting + "/file.bin";
                 NaverLogin.LoginAddress = "http://127.0.0.1:" + refusing + "/nidlogin.login";
                 Assert.Null(NaverLogin.HttpDownloadWithCookie(url));

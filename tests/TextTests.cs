@@ -1,4 +1,5 @@
 using System;
+using System.Threading.Tasks;
 using MintPadCore.Util;
 using Xunit;
 
@@ -22,6 +23,35 @@ namespace MintPadCore.Tests
             Assert.Equal("ac", StringUtilLevelTwo.RemoveTagPairIncludeContent("a<B>b</B>c", "b"));
             // An unclosed start tag is kept as it is.
             Assert.Equal("hello<b>y", StringUtilLevelTwo.RemoveTagPairIncludeContent("hello<b>y", "b"));
+        }
+
+        /// <summary>
+        /// Runs f with a time limit, so a loop that never ends fails the test instead of hanging it.
+        /// </summary>
+        static string Within(Func<string> f)
+        {
+            Task<string> run = Task.Run(f);
+            Assert.True(run.Wait(2000));
+            return run.Result;
+        }
+
+        [Fact]
+        public void StringUtilLevelTwoKeepsWhatItCannotClose()
+        {
+            Assert.Equal("ac<b>y", StringUtilLevelTwo.RemoveTagPairIncludeContent("a<b>x</b>c<b>y", "b"));
+            Assert.Equal("x<b>y", StringUtilLevelTwo.RemoveTagPairIncludeContent("x<b>y", "b"));
+            Assert.Equal("ac", StringUtilLevelTwo.RemoveTagPairIncludeContent("a[[x]]c", "[[", "]]"));
+            Assert.Equal("abcdef[[x", StringUtilLevelTwo.RemoveTagPairIncludeContent("abcdef[[x", "[[", "]]"));
+            Assert.Equal("ab<img x", Within(() => StringUtilLevelTwo.RemoveTagOnly("ab<img x", "img")));
+            Assert.Equal("<img x", Within(() => StringUtilLevelTwo.RemoveTagOnly("<img x", "img")));
+            Assert.Equal("<a href=\"x y", Within(() => StringUtilLevelTwo.RemoveAttribute("<a href=\"x y", "href", "\"")));
+            Assert.Equal("href=\"x", Within(() => StringUtilLevelTwo.RemoveAttribute("href=\"x", "href", "\"")));
+            // An unquoted value with no space after it runs to the end of the text.
+            Assert.Equal("<a id=1 ", StringUtilLevelTwo.RemoveAttribute("<a id=1 href=x>", "href"));
+
+            Assert.Equal(7, StringUtilLevelTwo.IndexOfEndTag("<b>x</b>", "b", 0));
+            Assert.Equal(8, StringUtilLevelTwo.IndexOfEndTag("b<b>x</b>", "b", 0));
+            Assert.Equal(-1, StringUtilLevelTwo.IndexOfEndTag("<b>x", "b", 0));
         }
 
         [Theory]
@@ -67,6 +97,12 @@ namespace MintPadCore.Tests
             Assert.Equal("ab<b>x", HtmlUtil.RemoveAllTagExceptTag("ab<b>x<i", new[] { "b" }));
             Assert.Equal("abcdefgh", HtmlUtil.RemoveTagUpgrade("abcdefgh<style>x", "style"));
             Assert.Equal("<img x", HtmlUtil.RemoveImgTag("<img x"));
+            Assert.Equal("ab<img x", HtmlUtil.RemoveImgTag("ab<img x"));
+            // An unclosed comment, style or script block runs to the end of the text.
+            Assert.Equal("ab", Within(() => HtmlUtil.RemoveOnlyComment("ab<!--x")));
+            Assert.Equal("", HtmlUtil.RemoveTagUpgrade("<style>x", "style"));
+            Assert.Equal("ab<item>x", HtmlUtil.RemoveTagUpgradeRss("ab<item>x", "item"));
+            Assert.Equal("call function now", HtmlUtil.RemoveJavascriptFunction("call function now"));
         }
 
         [Fact]

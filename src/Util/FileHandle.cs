@@ -46,16 +46,18 @@ namespace MintPadCore.Util
 
 		/// <summary>
 		/// Overwrites any existing file; all errors are swallowed, so callers cannot tell whether
-		/// it was written.
+		/// it was written. The file is closed even when writing fails.
 		/// </summary>
 		public static void SaveFile(string filename, byte[] data)
 		{
 			try
 			{
-				FileStream fileStream = new FileStream(filename, FileMode.Create);
-				fileStream.Write(data, 0, data.Length);
-				fileStream.Flush();
-				fileStream.Close();
+				using (FileStream fileStream = new FileStream(filename, FileMode.Create))
+				{
+					fileStream.Write(data, 0, data.Length);
+					fileStream.Flush();
+					fileStream.Close();
+				}
 			}
 			catch (Exception)
 			{

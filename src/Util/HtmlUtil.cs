@@ -110,11 +110,12 @@ using System.Text;
 			{
 				strB.Append(str.Substring(beginIndex, startIndex-beginIndex));
 				// With no closing '>', IndexOf gives -1, so beginIndex becomes 0, at or below
-				// startIndex, which ends the loop.
+				// startIndex, which ends the loop; the unclosed tag and what follows are kept.
 				beginIndex = str.IndexOf(strTail, startIndex+1)+strTail.Length;
 				//마지막 >가 없을경우를 대비함.
 				if(beginIndex <= startIndex)
 				{
+					beginIndex = startIndex;
 					break;
 				}
 			}
@@ -177,9 +178,15 @@ using System.Text;
 			{
 				strB.Append(str.Substring(endIndex, beginIndex-endIndex));
 				endIndex = (str.IndexOf("-->", beginIndex+1)+3);
+				// An unclosed comment runs to the end of the text.
+				if(endIndex < beginIndex+3)
+				{
+					break;
+				}
 			}
 
-			strB.Append(str.Substring(endIndex));
+			if(beginIndex == -1)
+				strB.Append(str.Substring(endIndex));
 			return strB.ToString();
 		}
 
@@ -202,7 +209,7 @@ using System.Text;
 			{
 				strB.Append(str.Substring(endIndex, beginIndex-endIndex));
 				endIndex = (str.IndexOf(strTail, beginIndex+1)+strTail.Length);
-				if(endIndex < beginIndex)
+				if(endIndex < beginIndex+strTail.Length)
 				{
 					break;
 				}
@@ -223,6 +230,11 @@ using System.Text;
 			while((beginIndex = str.IndexOf(strHeader, endIndex)) != -1)
 			{
 				beginIndex = str.IndexOf("{", beginIndex+1);
+				// A "function" with no '{' after it is text, and is kept.
+				if(beginIndex == -1)
+				{
+					break;
+				}
 				strB.Append(str.Substring(endIndex, beginIndex-endIndex));
 				endIndex = (str.IndexOf(strTail, beginIndex+1)+strTail.Length);
 				if(endIndex < beginIndex)
@@ -320,8 +332,10 @@ using System.Text;
 			{
 				strB.Append(str.Substring(endIndex, beginIndex-endIndex));
 				endIndex = (str.IndexOf(strTail, beginIndex+1)+strTail.Length);
-				if(endIndex < beginIndex)
+				if(endIndex < beginIndex+strTail.Length)
 				{
+					// An unclosed block is kept as it is, with the text after it.
+					endIndex = beginIndex;
 					break;
 				}
 			}

@@ -111,8 +111,9 @@ namespace MintPadCore.Util
             if (!Util.Platform.IsDesktopWindows)
             {
                 // Requires an earlier ShowLoading; otherwise currentForm is null. The form is
-                // hidden and stays allocated.
+                // hidden and released, since the next ShowLoading builds a new one.
                 currentForm.Hide();
+                currentForm.Dispose();
             }
         }
 

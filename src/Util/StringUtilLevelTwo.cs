@@ -11,9 +11,8 @@ namespace MintPadCore.Util
     public class StringUtilLevelTwo
     {
         /// <summary>
-        /// Removes each "&lt;tag ... /tag&gt;" span with its content. An unclosed start tag makes
-        /// IndexOf return -1, so next becomes lTag.Length - 1, falls below findstart and ends the
-        /// loop.
+        /// Removes each "&lt;tag ... /tag&gt;" span with its content. An unclosed start tag ends the
+        /// loop, and the text from it on is kept as is.
         /// </summary>
         public static string RemoveTagPairIncludeContent(string substring, string tag)
         {
@@ -32,14 +31,13 @@ namespace MintPadCore.Util
                 sb.Append(SubstringStartEnd(substring, next, findstart-1));
                 next = lowerString.IndexOf(lTag, findstart) + lTag.Length;
 
-                if (next < findstart)
+                if (next < findstart + lTag.Length)
                     break;
 
                 count++;
             }
-            // Handles a first start tag with no end tag: everything from that tag onward is kept
-            // as is.
-            if (findstart != -1 && count == 0)
+            // Handles a start tag with no end tag: everything from that tag onward is kept as is.
+            if (findstart != -1)
             {
                 sb.Append(substring.Substring(findstart));
             }
@@ -53,8 +51,7 @@ namespace MintPadCore.Util
         }
 
         /// <summary>
-        /// Same as the single-tag form, but takes literal start and end markers, and has no special
-        /// case for an unclosed first tag.
+        /// Same as the single-tag form, but takes literal start and end markers.
         /// </summary>
         public static string RemoveTagPairIncludeContent(string substring, string startTag, string endTag)
         {
@@ -66,14 +63,14 @@ namespace MintPadCore.Util
             while ((findstart = lowerString.IndexOf(startTag, next)) != -1)
             {
                 sb.Append(SubstringStartEnd(substring, next, findstart - 1));
-                // On a missing end marker next becomes endTag.Length - 1; the loop stops, but the
-                // tail is then appended from that index.
+                // On a missing end marker the loop stops, and the text from the start marker on is
+                // kept as is.
                 next = lowerString.IndexOf(endTag, findstart) + endTag.Length;
 
-                if (next < findstart)
+                if (next < findstart + endTag.Length)
                     break;
             }
-            sb.Append(substring.Substring(next));
+            sb.Append(substring.Substring(findstart != -1 ? findstart : next));
 
 
             return sb.ToString();
@@ -148,10 +145,11 @@ namespace MintPadCore.Util
 
                 next = lowerString.IndexOf(lTag, findstart) + lTag.Length;
 
-                if (next < findstart)
+                // A start tag with no '>' after it is kept as is, with the text after it.
+                if (next < findstart + lTag.Length)
                     break;
             }
-            sb.Append(substring.Substring(next));
+            sb.Append(substring.Substring(findstart != -1 ? findstart : next));
             return sb.ToString();
         }
 
@@ -181,13 +179,13 @@ namespace MintPadCore.Util
                 sb.Append(SubstringStartEnd(substring, next, findstart - 1));
 
                 // Searches for the closing delimiter after the opening one, so the opening quote
-                // is not matched as the closing quote.
+                // is not matched as the closing quote. A value with no closing quote is kept as is.
                 next = lowerString.IndexOf(lTag, findstart + rTag.Length) + lTag.Length;
 
-                if (next < findstart)
+                if (next < findstart + lTag.Length)
                     break;
             }
-            sb.Append(substring.Substring(next));
+            sb.Append(substring.Substring(findstart != -1 ? findstart : next));
             return sb.ToString();
         }
 
@@ -203,13 +201,14 @@ namespace MintPadCore.Util
                 sb.Append(SubstringStartEnd(substring, next, findstart - 1));
 
                 // An unquoted value ends at the next space; the space itself is kept. With no
-                // space, next is -1 and the loop stops.
+                // space, the value runs to the end of the text and the loop stops.
                 next = lowerString.IndexOf(' ', findstart + rTag.Length);
 
                 if (next < findstart)
                     break;
             }
-            sb.Append(substring.Substring(next));
+            if (next != -1)
+                sb.Append(substring.Substring(next));
             return sb.ToString();
         }
 
@@ -230,7 +229,7 @@ namespace MintPadCore.Util
         /// <param name="substring">대상 문자열</param>
         /// <param name="tag">종료태그</param>
         /// <param name="startx">검색을 시작할 위치 문자열</param>
-        /// <returns>종료 태그의 인덱스</returns>
+        /// <returns>종료 태그의 인덱스, or -1 when the end tag is missing</returns>
         public static int IndexOfEndTag(string substring, string tag, int startx)
         {
             string lowerString = substring.ToLower();
@@ -240,11 +239,13 @@ namespace MintPadCore.Util
             while (true)
             {
                 x = lowerString.IndexOf(tag, dumy);
-                if (substring[x - 1] == '<')
+                if (x == -1)
+                    return -1;
+                if (x > 0 && substring[x - 1] == '<')
                 {
                     loop++;
                 }
-                else if (substring[x - 1] == '/')
+                else if (x > 0 && substring[x - 1] == '/')
                 {
                     loop--;
                 }

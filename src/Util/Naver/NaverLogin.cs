@@ -20,6 +20,12 @@ namespace Util.Naver
 		/// The sign-in service's login address.
 		/// </summary>
 		public static string LoginAddress = "https://nid.naver.com/nidlogin.login";
+
+		/// <summary>
+		/// The account that HttpDownloadWithCookie logs in with.
+		/// </summary>
+		public static string LoginId = "sample_user";
+		public static string LoginPassword = "PASSWORD_PLACEHOLDER";
 		
 		/// <summary>
 		/// Returns the Set-Cookie pairs of the login response joined by spaces, or null if there is
@@ -125,7 +131,7 @@ namespace Util.Naver
 			// Logs in lazily on the first download; later calls reuse the cached cookie.
 			if(LoginCookie == null)
 			{
-				LoginCookie = GetCookie("sample_user", "PASSWORD_PLACEHOLDER");
+				LoginCookie = GetCookie(LoginId, LoginPassword);
 
 				if(LoginCookie == null)
 				{
