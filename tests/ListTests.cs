@@ -243,6 +243,10 @@ namespace MintPadCore.Tests
             Assert.Contains(form.Controls.Cast<Control>(), c => c is LoadingControl);
             release.Set();
             Assert.True(Ui.WaitUntil(() => !form.Controls.Cast<Control>().Any(c => c is LoadingControl), 2000));
+
+            // Work that throws ends the spinner all the same.
+            LoadingControl.Start(form, () => { throw new InvalidOperationException(); });
+            Assert.True(Ui.WaitUntil(() => !form.Controls.Cast<Control>().Any(c => c is LoadingControl), 2000));
         }
 
         [Fact]

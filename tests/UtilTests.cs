@@ -120,6 +120,7 @@ namespace MintPadCore.Tests
                 Assert.Null(ImageHandle.GetImage("missing.png"));
                 Assert.Null(ImageHandle.GetImageFromPath(text));
                 Assert.Null(ImageUtil.GetImage(text));
+                Assert.Null(ImageUtil.GetImage(Path.Combine(dir, "missing.png"), Color.Red));
 
                 Bitmap keyed = ImageUtil.GetImage(png, Color.Red);
                 Assert.Equal(Color.FromArgb(240, 255, 159).ToArgb(), keyed.GetPixel(0, 0).ToArgb());

@@ -96,8 +96,9 @@ namespace MintPadCore.UI
             {
                 OffImage = new Bitmap(Width, Height);
                 offGraphics = Graphics.FromImage(OffImage);
-                offGraphics.FillRectangle(new SolidBrush(Color.White), 0, 0,
-                    OffImage.Width, OffImage.Height);
+                using (SolidBrush white = new SolidBrush(Color.White))
+                    offGraphics.FillRectangle(white, 0, 0,
+                        OffImage.Width, OffImage.Height);
             }
 		}
 		
@@ -323,9 +324,11 @@ namespace MintPadCore.UI
 		{ 
             if (img == null)
                 return;
-            ImageAttributes imageAttr = new ImageAttributes();
-            imageAttr.SetColorKey(alpha, alpha);
-            g.DrawImage(img, new Rectangle(x, y, img.Width, img.Height), 0, 0, img.Width, img.Height, GraphicsUnit.Pixel, imageAttr);
+            using (ImageAttributes imageAttr = new ImageAttributes())
+            {
+                imageAttr.SetColorKey(alpha, alpha);
+                g.DrawImage(img, new Rectangle(x, y, img.Width, img.Height), 0, 0, img.Width, img.Height, GraphicsUnit.Pixel, imageAttr);
+            }
 		}
 
         protected void DrawImageTrans(Bitmap img, Color color)

@@ -34,6 +34,7 @@ namespace MintPadCore.UI
             BitBlt(hdcDest, 0, 0, r.Width, r.Height, new System.IntPtr(hdcSrc), r.Left, r.Top, SRCCOPY); 
             g.ReleaseHdc(hdcDest);
             g.Dispose();
+            GDI32.DeleteDC(hdcSrc);
             return captureBitmap;
         }
 

@@ -23,7 +23,7 @@ namespace MintPadCore.UI
 				return null;
 			// The whole file is read into memory so the file can be closed before decoding; the
 			// bitmap reads from the MemoryStream instead.
-			FileStream fileStream = new FileStream(imgPath, FileMode.Open);
+			FileStream fileStream = new FileStream(imgPath, FileMode.Open, FileAccess.Read);
 			byte[] data = new byte[fileStream.Length];
 			int count = 0;
 			do
@@ -46,10 +46,13 @@ namespace MintPadCore.UI
 
 		/// <summary>
 		/// Pixels exactly matching trans are skipped, so the fixed fill beneath shows through.
+		/// Returns null when the file is missing or cannot be decoded as an image.
 		/// </summary>
 		public static Bitmap GetImage(String str, Color trans)
 		{
 			Bitmap img = GetImage(str);
+			if (img == null)
+				return null;
 
 			ImageAttributes imageAttr = new ImageAttributes();
 			imageAttr.SetColorKey(trans, trans);
@@ -58,8 +61,12 @@ namespace MintPadCore.UI
 			Graphics gx = Graphics.FromImage(retImg);			
 			Rectangle destRect = new Rectangle(0, 0, img.Width, img.Height);
             Color bgColor = Color.FromArgb(240, 255, 159);
-            gx.FillRectangle(new SolidBrush(bgColor), 0, 0, retImg.Width, retImg.Height);
+            using (SolidBrush bgBrush = new SolidBrush(bgColor))
+                gx.FillRectangle(bgBrush, 0, 0, retImg.Width, retImg.Height);
             gx.DrawImage(img, destRect, 0, 0, img.Width, img.Height, GraphicsUnit.Pixel, imageAttr);
+            gx.Dispose();
+            imageAttr.Dispose();
+            img.Dispose();
 			return retImg;
 		}
 	}

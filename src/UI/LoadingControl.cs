@@ -86,8 +86,9 @@ namespace MintPadCore.UI
             Thread t = new Thread(new ThreadStart(instance.func));
             t.Start();
 
-            preView = MintPadCore.UI.Capture.DoCapture(owner.CreateGraphics(),
-                new Rectangle(instance.Location.X, instance.Location.Y, instance.Width, instance.Height));
+            using (Graphics ownerGraphics = owner.CreateGraphics())
+                preView = MintPadCore.UI.Capture.DoCapture(ownerGraphics,
+                    new Rectangle(instance.Location.X, instance.Location.Y, instance.Width, instance.Height));
 
             if (timer == null)
             {
@@ -102,8 +103,8 @@ namespace MintPadCore.UI
 
         public static void End()
         {
-            // End is called from the worker thread, so stopping the timer and removing the control
-            // are marshalled onto the owner's UI thread.
+            // End is called from the worker thread, so stopping the timer, removing the control and
+            // releasing the capture are marshalled onto the owner's UI thread, where Draw runs.
             owner.Invoke(new EventHandler(delegate(Object o, EventArgs e)
                    {
                        if (timer != null)
@@ -112,8 +113,9 @@ namespace MintPadCore.UI
                        }
                        owner.Controls.Remove(instance);
                        owner.Refresh();
+                       preView.Dispose();
+                       preView = null;
                    }));
-            preView = null;
         }
 
         private static void timer_Tick(object sender, System.EventArgs e)
@@ -126,11 +128,19 @@ namespace MintPadCore.UI
                 index = img.Length - 1;
         }
         /// <summary>
-        /// Runs on the worker thread and always ends the spinner once the function returns.
+        /// Runs on the worker thread and always ends the spinner once the function returns or
+        /// throws.
         /// </summary>
         public void func()
         {
-            function.Invoke();
+            try
+            {
+                function.Invoke();
+            }
+            catch (Exception)
+            {
+                // A failing function ends the spinner too, and does not end the program.
+            }
             End();
         }
     }

@@ -89,7 +89,9 @@ namespace MintPadCore.UI
 
         static void HideLoading_Event(Object sender, EventArgs e)
         {
+            // Each ShowLoading builds a new pop-up, so this one is released once hidden.
             currentForm.Hide();
+            currentForm.Dispose();
         }
 
         static public void ShowLoading(Form parent)

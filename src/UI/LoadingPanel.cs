@@ -41,10 +41,12 @@ namespace MintPadCore.UI
 
         void Draw()
         {
-            this.g.DrawString(str,
-               new System.Drawing.Font(System.Drawing.FontFamily.GenericMonospace, 10, System.Drawing.FontStyle.Bold),
-               new System.Drawing.SolidBrush(System.Drawing.Color.Black),
-               new System.Drawing.RectangleF(0, 0, this.Width, this.Height));
+            using (System.Drawing.Font font = new System.Drawing.Font(System.Drawing.FontFamily.GenericMonospace, 10, System.Drawing.FontStyle.Bold))
+            using (System.Drawing.SolidBrush brush = new System.Drawing.SolidBrush(System.Drawing.Color.Black))
+                this.g.DrawString(str,
+                   font,
+                   brush,
+                   new System.Drawing.RectangleF(0, 0, this.Width, this.Height));
         }
     }
 }

@@ -20,7 +20,9 @@ namespace MintPadCore.UI
 		public void DoAnimation()
 		{
 			Bitmap bitmap = new Bitmap(320, 240);
-			Graphics.FromImage(bitmap).FillRectangle(new SolidBrush(Color.White), new Rectangle(0, 0, 320, 240));
+			using (Graphics g = Graphics.FromImage(bitmap))
+			using (SolidBrush white = new SolidBrush(Color.White))
+				g.FillRectangle(white, new Rectangle(0, 0, 320, 240));
 			DoAnimation(true, bitmap);
 		}
 

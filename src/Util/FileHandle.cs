@@ -23,7 +23,7 @@ namespace MintPadCore.Util
 			try
 			{
 				if (!File.Exists(filename)) return null;
-				fileStream = new FileStream(filename, FileMode.Open);
+				fileStream = new FileStream(filename, FileMode.Open, FileAccess.Read);
 
 				datas = new byte[fileStream.Length];
 				int readLength = 0;

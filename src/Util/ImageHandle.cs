@@ -83,7 +83,7 @@ namespace MintPadCore.Util
 				return null;
 			}
 
-			FileStream fs = new FileStream(imgName,FileMode.Open);
+			FileStream fs = new FileStream(imgName,FileMode.Open,FileAccess.Read);
 			byte[] dataArray = new byte[fs.Length];
 			int pos = 0;
 			// Read can return fewer bytes than asked for, so the loop runs until the whole file is
@@ -120,7 +120,7 @@ namespace MintPadCore.Util
 				return null;
 			}
 
-			FileStream fs = new FileStream(imgName,FileMode.Open);
+			FileStream fs = new FileStream(imgName,FileMode.Open,FileAccess.Read);
 			byte[] dataArray = new byte[fs.Length];
 			int pos = 0;
 			do

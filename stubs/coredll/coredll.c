@@ -47,6 +47,11 @@ int CreateDC(const void *driver, void *device, void *output, void *initData)
     return 1;
 }
 
+int DeleteDC(int hdc)
+{
+    return 1;
+}
+
 int PlaySound(const void *sound, void *module, int flags)
 {
     if (sound == 0)
