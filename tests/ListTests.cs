@@ -35,6 +35,15 @@ namespace MintPadCore.Tests
         public static void Up(Control c, int x, int y) { Raise(c, "OnMouseUp", At(x, y)); }
         public static void DoubleClick(Control c) { Raise(c, "OnDoubleClick", EventArgs.Empty); }
 
+        public static void DoubleTap(Control c, int x, int y)
+        {
+            Down(c, x, y);
+            Up(c, x, y);
+            Down(c, x, y);
+            Up(c, x, y);
+            DoubleClick(c);
+        }
+
         /// <summary>
         /// Press, moves in 10 px steps, release: a quick stroke.
         /// </summary>
@@ -49,6 +58,13 @@ namespace MintPadCore.Tests
         public static string[] Rows(int n)
         {
             return Enumerable.Range(0, n).Select(i => "row " + i + "|sub " + i).ToArray();
+        }
+
+        public const string Wide = "A row that is far too wide for the 320 pixel screen, so its text runs as a ticker";
+
+        public static T Field<T>(object o, string name)
+        {
+            return (T)o.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(o);
         }
     }
 
@@ -111,13 +127,40 @@ namespace MintPadCore.Tests
         }
 
         [Fact]
+        public void ListBoxControlDrawsAWideRowInPlaceOnceItsTickerRan()
+        {
+            Bitmap[] drawn = new Bitmap[2];
+            for (int run = 0; run < 2; run++)
+            {
+                ListBoxControl list = new ListBoxControl(form);
+                form.Controls.Add(list);
+                list.SetItems(new[] { "a", Touch.Wide, "b" });
+                Touch.Down(list, 100, 60);
+                // Held, the wide row's ticker moves its text; the drag then leaves it unselected.
+                if (run == 1)
+                    Ui.Pump(1500);
+                Touch.Move(list, 100, 160);
+                drawn[run] = (Bitmap)list.OffImage.Clone();
+                list.AllThreadStop();
+                form.Controls.Remove(list);
+            }
+            for (int x = 0; x < 320; x++)
+                for (int y = 0; y < 240; y++)
+                    Assert.Equal(drawn[0].GetPixel(x, y), drawn[1].GetPixel(x, y));
+        }
+
+        [Fact]
         public void MPListBoxTapSelects()
         {
             MPListBox list = Add(new MPListBox());
-            list.Items.AddRange(Touch.Rows(10).Select(s => new MPListBoxItem(s)));
+            list.Items.AddRange(Touch.Rows(3).Select(s => new MPListBoxItem(s)));
             Func<int?> picked = Picked(h => list.Select += h);
             Touch.Down(list, 100, 50);
             Touch.Up(list, 100, 50);
+            Assert.Equal(1, picked());
+            // A tap below the last row picks nothing.
+            Touch.Down(list, 100, 200);
+            Touch.Up(list, 100, 200);
             Assert.Equal(1, picked());
         }
 
@@ -149,6 +192,9 @@ namespace MintPadCore.Tests
             Touch.Down(list, 100, 50);
             Touch.Up(list, 100, 50);
             Assert.Equal(1, picked());
+            Touch.Down(list, 100, 200);
+            Touch.Up(list, 100, 200);
+            Assert.Equal(1, picked());
         }
 
         [Fact]
@@ -157,10 +203,11 @@ namespace MintPadCore.Tests
             // Items are set before the lists are shown, as a program does.
             MPListBox3 list3 = new MPListBox3();
             list3.SetItems(Touch.Rows(10));
+            Add(list3);
             MPListBox4 list4 = new MPListBox4();
-            list4.Size = new Size(320, 240);
             list4.SetItems(Touch.Rows(10));
-            foreach (Control list in new Control[] { Add(list3), Add(list4) })
+            Add(list4);
+            foreach (Control list in new Control[] { list3, list4 })
             {
                 int? index = null;
                 EventHandler h = (s, e) => index = ((MPListBoxSelectEventArgs)e).Index;
@@ -174,13 +221,85 @@ namespace MintPadCore.Tests
                 Touch.DoubleClick(list);
                 Assert.Equal(1, index);
             }
+            // The back buffer is made at the first paint, at the size the list then has.
+            Assert.Equal(new Size(320, 240), list4.OffImage.Size);
 
             // Pulled 90 px past its top, MPListBox3 leaves blank space above row 0's top line.
             Touch.Down(list3, 100, 10);
             Touch.Move(list3, 100, 100);
-            Bitmap drawn = (Bitmap)typeof(MPListBox3).GetField("bufImage", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(list3);
+            Bitmap drawn = Touch.Field<Bitmap>(list3, "bufImage");
             Assert.Equal(Color.White.ToArgb(), drawn.GetPixel(5, 50).ToArgb());
             Assert.Equal(Color.Gray.ToArgb(), drawn.GetPixel(5, 90).ToArgb());
+        }
+
+        [Fact]
+        public void MPListBox3And4GoBackToTheirTop()
+        {
+            MPListBox3 list3 = Add(new MPListBox3());
+            MPListBox4 list4 = Add(new MPListBox4());
+            foreach (Control list in new Control[] { list3, list4 })
+            {
+                int? index = null;
+                EventHandler h = (s, e) => index = ((MPListBoxSelectEventArgs)e).Index;
+                if (list is MPListBox3) list3.Select += h; else list4.Select += h;
+                if (list is MPListBox3) list3.SetItems(Touch.Rows(3)); else list4.SetItems(Touch.Rows(3));
+
+                // A short list dragged up a little and let go slowly goes back to its top.
+                Touch.Down(list, 100, 100);
+                Touch.Move(list, 100, 80);
+                Ui.Pump(150);
+                Touch.Up(list, 100, 80);
+                Ui.Pump(600);
+                Touch.DoubleTap(list, 100, 50);
+                Assert.Equal(1, index);
+                // A double-tap below the last row picks nothing.
+                index = null;
+                Touch.DoubleTap(list, 100, 200);
+                Assert.Null(index);
+
+                // A tap that stops the bounce from past the top lets the list go back all the same.
+                if (list is MPListBox3) list3.SetItems(Touch.Rows(10)); else list4.SetItems(Touch.Rows(10));
+                Touch.Down(list, 100, 10);
+                Touch.Move(list, 100, 100);
+                Ui.Pump(150);
+                Touch.Up(list, 100, 100);
+                Touch.Down(list, 100, 120);
+                Touch.Up(list, 100, 120);
+                Ui.Pump(1000);
+                Touch.DoubleTap(list, 100, 50);
+                Assert.Equal(1, index);
+            }
+        }
+
+        [Fact]
+        public void MPListBox3FlingsTheWayTheFingerWent()
+        {
+            MPListBox3 list = Add(new MPListBox3());
+            list.SetItems(Touch.Rows(20));
+            Func<int?> picked = Picked(h => list.Select += h);
+            // Only the last move is within 100 ms of the release: the list still goes on down.
+            Touch.Down(list, 100, 200);
+            Touch.Move(list, 100, 150);
+            Ui.Pump(150);
+            Touch.Move(list, 100, 100);
+            Touch.Up(list, 100, 100);
+            Ui.Pump(1200);
+            Touch.DoubleTap(list, 100, 5);
+            Assert.True(picked() >= 2);
+        }
+
+        [Fact]
+        public void MPListBox4StopsItsTickerWhenDisposed()
+        {
+            MPListBox4 list = Add(new MPListBox4());
+            list.SetItems(new[] { Touch.Wide });
+            Touch.Down(list, 100, 20);
+            // The ticker waits a second before it first moves the text.
+            Ui.Pump(200);
+            Thread ticker = Touch.Field<Thread>(list, "tickerThread");
+            Assert.True(ticker.IsAlive);
+            list.Dispose();
+            Assert.True(ticker.Join(500));
         }
 
         [Fact]

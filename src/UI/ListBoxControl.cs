@@ -522,8 +522,9 @@ namespace MintPadCore.UI
 					return;
 				}
 			}
-			SelectedIndex = -1;
+			// The ticker stops before the selection is cleared, since it reads the selected row.
 			TickerEnd();
+			SelectedIndex = -1;
 			int previousTop = topPosition;
 			topPosition = startTopPosition + mouseDownY - e.Y;
 			// Skips a redraw when the finger moved without changing the offset.
@@ -605,7 +606,10 @@ namespace MintPadCore.UI
 		protected override void Draw()
 		{
 			base.Draw();
-			offGraphics.FillRectangle(new SolidBrush(Color.White), new Rectangle(0, 0, Width, Height));
+			using (SolidBrush white = new SolidBrush(Color.White))
+			{
+				offGraphics.FillRectangle(white, new Rectangle(0, 0, Width, Height));
+			}
 			int y = 0;
 			startIndex = topPosition / 48;
 			y = -(topPosition % 48);
@@ -645,7 +649,7 @@ namespace MintPadCore.UI
 							{
 								ImageAttributes normalKey = new ImageAttributes();
 								normalKey.SetColorKey(Color.White, Color.White);
-								offGraphics.DrawImage(Items[i].img[0], new Rectangle(15, y + (48 - Items[i].FontHeight) / 2, base.OffImage.Width - 30, 20), -tickerIndex, 0, base.OffImage.Width - 30, 20, GraphicsUnit.Pixel, normalKey);
+								offGraphics.DrawImage(Items[i].img[0], new Rectangle(15, y + (48 - Items[i].FontHeight) / 2, base.OffImage.Width - 30, 20), 0, 0, base.OffImage.Width - 30, 20, GraphicsUnit.Pixel, normalKey);
 							}
 						}
 					}

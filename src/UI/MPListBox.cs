@@ -61,7 +61,8 @@ namespace MintPadCore.UI
         {
             base.OnPaint(e);
             Graphics g = e.Graphics;
-            g.FillRectangle(new SolidBrush(BackColor), new Rectangle(0, 0, Width, Height));
+            using (SolidBrush backBrush = new SolidBrush(BackColor))
+                g.FillRectangle(backBrush, new Rectangle(0, 0, Width, Height));
             if (startIndex == -1 && Items.Count != 0)
             {
                 startIndex = 0;
@@ -82,7 +83,8 @@ namespace MintPadCore.UI
                     g.DrawString(Items[index].Text, font, brush, new RectangleF(0, i + ITEM_TOP_MARGIN, Width, ITEM_HEIGHT - ITEM_TOP_MARGIN));
                 }
 
-                g.DrawLine(new Pen(Color.Gray, 1), 0, i + ITEM_HEIGHT, Width, i + ITEM_HEIGHT);
+                using (Pen line = new Pen(Color.Gray, 1))
+                    g.DrawLine(line, 0, i + ITEM_HEIGHT, Width, i + ITEM_HEIGHT);
 
                 i += ITEM_HEIGHT;
                 if (i > Height)
@@ -142,8 +144,8 @@ namespace MintPadCore.UI
         {
             base.OnMouseUp(e);
 
-            // Selection fires on release of any touch that did not turn into a drag.
-            if (selectedIndex != -1)
+            // Selection fires on release of any touch on a row that did not turn into a drag.
+            if (selectedIndex != -1 && selectedIndex < Items.Count)
             {
                 //선택된 아이템이라면
                 MPListBoxSelectEventArgs args = new MPListBoxSelectEventArgs();

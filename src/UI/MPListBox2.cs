@@ -83,21 +83,27 @@ namespace MintPadCore.UI
             if (Items.Count == 0)
             {
                 bufImage = new Bitmap(Width, Height);
-                Graphics ggg = Graphics.FromImage(bufImage);
-                ggg.FillRectangle(new SolidBrush(BackColor), new Rectangle(0, 0, bufImage.Width, bufImage.Height));
+                using (Graphics ggg = Graphics.FromImage(bufImage))
+                using (SolidBrush backBrush = new SolidBrush(BackColor))
+                    ggg.FillRectangle(backBrush, new Rectangle(0, 0, bufImage.Width, bufImage.Height));
             }
             else
             {
                 bufImage = new Bitmap(Width, Math.Max(Height, Items.Count * ITEM_HEIGHT));
                 Graphics ggg = Graphics.FromImage(bufImage);
-                ggg.FillRectangle(new SolidBrush(BackColor), new Rectangle(0, 0, bufImage.Width, bufImage.Height));
+                SolidBrush backBrush = new SolidBrush(BackColor);
+                Pen line = new Pen(Color.Gray, 1);
+                ggg.FillRectangle(backBrush, new Rectangle(0, 0, bufImage.Width, bufImage.Height));
                 int i = 0;
                 for (int index = 0; index < Items.Count; index++)
                 {
                     i = index * ITEM_HEIGHT;
                     ggg.DrawString(Items[index].Text, font, brush, new RectangleF(0, i + ITEM_TOP_MARGIN, Width, ITEM_HEIGHT - ITEM_TOP_MARGIN));
-                    ggg.DrawLine(new Pen(Color.Gray, 1), 0, i + ITEM_HEIGHT, Width, i + ITEM_HEIGHT);
+                    ggg.DrawLine(line, 0, i + ITEM_HEIGHT, Width, i + ITEM_HEIGHT);
                 }
+                line.Dispose();
+                backBrush.Dispose();
+                ggg.Dispose();
             }
         }
 
@@ -218,7 +224,8 @@ namespace MintPadCore.UI
             
             base.OnMouseUp(e);
 
-            if (selectedIndex != -1)
+            // A tap below the last row selects nothing.
+            if (selectedIndex != -1 && selectedIndex < Items.Count)
             {
                 MPListBoxSelectEventArgs args = new MPListBoxSelectEventArgs();
                 args.Index = selectedIndex;

@@ -121,6 +121,16 @@ namespace MintPadCore.UI
         }
 
         /// <summary>
+        /// A running fling or bounce is stopped, since it draws through this control.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (thread != null)
+                thread.Abort();
+            base.Dispose(disposing);
+        }
+
+        /// <summary>
         /// The screen Graphics is made again at the new size: one made before keeps drawing within
         /// the size the control had then.
         /// </summary>
@@ -178,7 +188,8 @@ namespace MintPadCore.UI
         protected override void OnDoubleClick(EventArgs e)
         {
             base.OnDoubleClick(e);
-            if (selectedIndex != -1)
+            // A tap below the last row selects nothing.
+            if (selectedIndex != -1 && selectedIndex < Items.Count)
             {
                 MPListBoxSelectEventArgs args = new MPListBoxSelectEventArgs();
                 args.Index = selectedIndex;
@@ -190,10 +201,15 @@ namespace MintPadCore.UI
         {
             base.OnMouseUp(e);
 
-            // A tap that never became a drag leaves the row selected and starts no motion.
+            // A tap that never became a drag leaves the row selected and starts no fling. A list
+            // that the press stopped past either end goes back.
             if (selectedIndex != -1)
             {
                 //선택된 아이템이라면
+                if (topPosition < 0)
+                    StartBackAnimation(true);
+                else if (topPosition > Math.Max(0, Items.Count * ITEM_HEIGHT - this.Height))
+                    StartBackAnimation(false);
                 return;
             }
 
@@ -212,7 +228,7 @@ namespace MintPadCore.UI
                     thread.Start();
                     return;
                 }
-                else if (topPosition > Items.Count * ITEM_HEIGHT - this.Height)
+                else if (topPosition > Math.Max(0, Items.Count * ITEM_HEIGHT - this.Height))
                 {
                     isTop = false;
                     thread = new Thread(BackAnimation);
@@ -222,8 +238,8 @@ namespace MintPadCore.UI
                 return;
             }
             // Ends holding the Y of the oldest sample within the last 100 ms, so the fling
-            // distance covers that window.
-            int oldMouseMoveY = 0;
+            // distance covers that window; the newest sample, popped above, is where it starts.
+            int oldMouseMoveY = mouseMoveY;
             while(mouseStack.Count > 0)
             {
                 MousePosition pos = mouseStack.Pop();
@@ -300,7 +316,7 @@ namespace MintPadCore.UI
                         return;
                     }
 
-                    else if (topPosition > Items.Count * ITEM_HEIGHT - this.Height + TOP_BOTTOM_ANIMATION_MARGIN)
+                    else if (topPosition > Math.Max(0, Items.Count * ITEM_HEIGHT - this.Height) + TOP_BOTTOM_ANIMATION_MARGIN)
                     {
                         StartBackAnimation(false);
                     }
@@ -324,7 +340,7 @@ namespace MintPadCore.UI
                         return;
                     }
 
-                    else if (topPosition > Items.Count * ITEM_HEIGHT - this.Height + TOP_BOTTOM_ANIMATION_MARGIN)
+                    else if (topPosition > Math.Max(0, Items.Count * ITEM_HEIGHT - this.Height) + TOP_BOTTOM_ANIMATION_MARGIN)
                     {
                         StartBackAnimation(false);
                         return;
@@ -343,7 +359,7 @@ namespace MintPadCore.UI
                 return;
             }
 
-            else if (topPosition > Items.Count * ITEM_HEIGHT - bufImage.Height)
+            else if (topPosition > Math.Max(0, Items.Count * ITEM_HEIGHT - bufImage.Height))
             {
                 isTop = false;
                 BackAnimation();
@@ -354,12 +370,14 @@ namespace MintPadCore.UI
 
         /// <summary>
         /// Moves 5 pixels per 10 ms toward the nearer end. Near the target the offset is set one
-        /// step short, so the next step lands on it exactly and the loop stops.
+        /// step short, so the next step lands on it exactly and the loop stops. The bottom end of
+        /// a list shorter than the control is its top.
         /// </summary>
         private void BackAnimation()
         {
             while (true)
             {
+                int bottom = Math.Max(0, Items.Count * ITEM_HEIGHT - bufImage.Height);
                 if (isTop)
                 {
                     topPosition += 5;
@@ -382,11 +400,11 @@ namespace MintPadCore.UI
                 {
                     break;
                 }
-                else if (!isTop && topPosition > Items.Count * ITEM_HEIGHT - bufImage.Height && topPosition < Items.Count * ITEM_HEIGHT - bufImage.Height + 5)
+                else if (!isTop && topPosition > bottom && topPosition < bottom + 5)
                 {
-                    topPosition = Items.Count * ITEM_HEIGHT - bufImage.Height + 5;
+                    topPosition = bottom + 5;
                 }
-                else if (!isTop && topPosition <= Items.Count * ITEM_HEIGHT - bufImage.Height)
+                else if (!isTop && topPosition <= bottom)
                 {
                     break;
                 }
@@ -420,7 +438,9 @@ namespace MintPadCore.UI
         {
             if (offGraphics == null)
                 return;
-            offGraphics.FillRectangle(new SolidBrush(BackColor), new Rectangle(0, 0, Width, Height));
+            using (SolidBrush backBrush = new SolidBrush(BackColor))
+                offGraphics.FillRectangle(backBrush, new Rectangle(0, 0, Width, Height));
+            Pen line = new Pen(Color.Gray, 1);
 
             int i = 0;
             startIndex = topPosition / ITEM_HEIGHT;
@@ -448,10 +468,10 @@ namespace MintPadCore.UI
                 if (first)
                 {
                     first = false;
-                    offGraphics.DrawLine(new Pen(Color.Gray, 1), 0, i, Width, i);
+                    offGraphics.DrawLine(line, 0, i, Width, i);
                 }
 
-                offGraphics.DrawLine(new Pen(Color.Gray, 1), 0, i + ITEM_HEIGHT, Width, i + ITEM_HEIGHT);
+                offGraphics.DrawLine(line, 0, i + ITEM_HEIGHT, Width, i + ITEM_HEIGHT);
 
                 i += ITEM_HEIGHT;
                 // Stops once the rows reach past the control's bottom edge.
@@ -459,6 +479,7 @@ namespace MintPadCore.UI
                     break;
 
             }
+            line.Dispose();
 
             onGraphics.DrawImage(bufImage, 0, 0);
         }

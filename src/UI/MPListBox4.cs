@@ -113,6 +113,11 @@ namespace MintPadCore.UI
             }
             thread = null;
 
+            if (this.tickerThread != null)
+            {
+                this.tickerThread.Abort();
+            }
+
             if (this.offGraphics != null)
             { 
                 this.offGraphics.Dispose();
@@ -212,9 +217,18 @@ namespace MintPadCore.UI
         protected override void OnMouseUp(MouseEventArgs e)
         {
             base.OnMouseUp(e);
-            // A tap with no drag keeps its selection and starts no flick.
+            // A tap with no drag keeps its selection and starts no flick. A list that the press
+            // stopped past either end goes back.
             if (this.selectedIndex != -1)
             { 
+                if (this.topPosition < 0)
+                {
+                    this.StartBackAnimation(true);
+                }
+                else if (this.topPosition > Math.Max(0, Items.Count * ITEM_HEIGHT - this.Height))
+                {
+                    this.StartBackAnimation(false);
+                }
                 return;
             }
 
@@ -231,7 +245,7 @@ namespace MintPadCore.UI
                     thread = new Thread(new ThreadStart(this.BackAnimation));
                     thread.Start();
                 }
-                else if (this.topPosition > Items.Count * ITEM_HEIGHT - this.Height)
+                else if (this.topPosition > Math.Max(0, Items.Count * ITEM_HEIGHT - this.Height))
                 {
                     isTop = false;
                     thread = new Thread(new ThreadStart(this.BackAnimation));
@@ -274,7 +288,8 @@ namespace MintPadCore.UI
         protected override void OnDoubleClick(EventArgs e)
         {
             base.OnDoubleClick(e);
-            if (this.selectedIndex != -1)
+            // A tap below the last row selects nothing.
+            if (this.selectedIndex != -1 && this.selectedIndex < this.Items.Count)
             {
                 MPListBoxSelectEventArgs ex = new MPListBoxSelectEventArgs();
                 ex.Index = this.selectedIndex;
@@ -335,7 +350,7 @@ namespace MintPadCore.UI
                             this.StartBackAnimation(true);
                         }
 
-                        else if (topPosition > Items.Count * ITEM_HEIGHT - this.Height + TOP_BOTTOM_ANIMATION_MARGIN)
+                        else if (topPosition > Math.Max(0, Items.Count * ITEM_HEIGHT - this.Height) + TOP_BOTTOM_ANIMATION_MARGIN)
                         {
                             this.StartBackAnimation(false);
                         }
@@ -356,7 +371,7 @@ namespace MintPadCore.UI
                             this.StartBackAnimation(true);
                         }
 
-                        else if (topPosition > Items.Count * ITEM_HEIGHT - this.Height + TOP_BOTTOM_ANIMATION_MARGIN)
+                        else if (topPosition > Math.Max(0, Items.Count * ITEM_HEIGHT - this.Height) + TOP_BOTTOM_ANIMATION_MARGIN)
                         {
                             this.StartBackAnimation(false);
                         }
@@ -376,7 +391,7 @@ namespace MintPadCore.UI
                 this.isTop = true;
                 this.BackAnimation();
             }
-            else if (this.topPosition > this.Items.Count * ITEM_HEIGHT - this.OffImage.Height)
+            else if (this.topPosition > Math.Max(0, this.Items.Count * ITEM_HEIGHT - this.OffImage.Height))
             {
                 this.isTop = false;
                 this.BackAnimation();
@@ -385,12 +400,13 @@ namespace MintPadCore.UI
 
         /// <summary>
         /// Moves 5 px per 10 ms back toward the top (0) or the bottom (Items.Count * 40 - view
-        /// height).
+        /// height, or 0 for a list shorter than the view).
         /// </summary>
         void BackAnimation()
         {
             for (; ; )
             {
+                int bottom = Math.Max(0, this.Items.Count * ITEM_HEIGHT - this.OffImage.Height);
                 if (this.isTop == true)
                 {
                     this.topPosition += 5;
@@ -417,13 +433,13 @@ namespace MintPadCore.UI
                 {
                     break;
                 }
-                else if (this.isTop == false && this.topPosition > this.Items.Count * ITEM_HEIGHT - this.OffImage.Height && this.topPosition < this.Items.Count * ITEM_HEIGHT - this.OffImage.Height + 5)
+                else if (this.isTop == false && this.topPosition > bottom && this.topPosition < bottom + 5)
                 {
                     // Same clamping at the bottom so the final step stops exactly at the limit.
-                    this.topPosition = this.Items.Count * ITEM_HEIGHT - this.OffImage.Height + 5;
+                    this.topPosition = bottom + 5;
                     continue;
                 }
-                else if (this.isTop == false && this.topPosition <= this.Items.Count * ITEM_HEIGHT - this.OffImage.Height)
+                else if (this.isTop == false && this.topPosition <= bottom)
                 {
                     break;
                 }
@@ -475,11 +491,22 @@ namespace MintPadCore.UI
             }
         }
 
+        /// <summary>
+        /// Before the first paint there is no back buffer, and that paint draws the rows.
+        /// </summary>
         protected override void Draw()
         {
+            if (this.OffImage == null)
+            {
+                return;
+            }
             base.Draw();
             
-            this.offGraphics.FillRectangle(new SolidBrush(this.BackColor), new Rectangle(0, 0, Width, Height));
+            using (SolidBrush backBrush = new SolidBrush(this.BackColor))
+            {
+                this.offGraphics.FillRectangle(backBrush, new Rectangle(0, 0, Width, Height));
+            }
+            Pen line = new Pen(Color.Gray, 1);
             int position = 0;
             // The first visible row and its partial offset: topPosition 90 gives row 2 drawn at y
             // = -10. For a negative topPosition the offset is positive and rows with i < 0 are
@@ -506,9 +533,9 @@ namespace MintPadCore.UI
                     if (isFirst == true)
                     {
                         isFirst = false;
-                        this.offGraphics.DrawLine(new Pen(Color.Gray, 1), new Point(0, position), new Point(Width, position));
+                        this.offGraphics.DrawLine(line, new Point(0, position), new Point(Width, position));
                     }
-                    this.offGraphics.DrawLine(new Pen(Color.Gray, 1), new Point(0, position + ITEM_HEIGHT), new Point(Width, position + ITEM_HEIGHT));
+                    this.offGraphics.DrawLine(line, new Point(0, position + ITEM_HEIGHT), new Point(Width, position + ITEM_HEIGHT));
                 }
 
                 position += ITEM_HEIGHT;
@@ -518,6 +545,7 @@ namespace MintPadCore.UI
                     break;
                 }
             }
+            line.Dispose();
             // The frame is composed off-screen and copied in one blit to avoid flicker.
             this.onGraphics.DrawImage(this.OffImage, 0, 0);
         }
