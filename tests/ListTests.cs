@@ -35,12 +35,16 @@ namespace MintPadCore.Tests
         public static void Up(Control c, int x, int y) { Raise(c, "OnMouseUp", At(x, y)); }
         public static void DoubleClick(Control c) { Raise(c, "OnDoubleClick", EventArgs.Empty); }
 
-        public static void DoubleTap(Control c, int x, int y)
+        public static void Tap(Control c, int x, int y)
         {
             Down(c, x, y);
             Up(c, x, y);
-            Down(c, x, y);
-            Up(c, x, y);
+        }
+
+        public static void DoubleTap(Control c, int x, int y)
+        {
+            Tap(c, x, y);
+            Tap(c, x, y);
             DoubleClick(c);
         }
 
@@ -155,12 +159,10 @@ namespace MintPadCore.Tests
             MPListBox list = Add(new MPListBox());
             list.Items.AddRange(Touch.Rows(3).Select(s => new MPListBoxItem(s)));
             Func<int?> picked = Picked(h => list.Select += h);
-            Touch.Down(list, 100, 50);
-            Touch.Up(list, 100, 50);
+            Touch.Tap(list, 100, 50);
             Assert.Equal(1, picked());
             // A tap below the last row picks nothing.
-            Touch.Down(list, 100, 200);
-            Touch.Up(list, 100, 200);
+            Touch.Tap(list, 100, 200);
             Assert.Equal(1, picked());
         }
 
@@ -170,30 +172,25 @@ namespace MintPadCore.Tests
             MPListBox2 list = Add(new MPListBox2());
             list.SetItems(Touch.Rows(40));
             Func<int?> picked = Picked(h => list.Select += h);
-            Touch.Down(list, 100, 50);
-            Touch.Up(list, 100, 50);
+            Touch.Tap(list, 100, 50);
             Assert.Equal(1, picked());
             Touch.Hover(list, 100, 10);
-            Touch.Down(list, 100, 50);
-            Touch.Up(list, 100, 50);
+            Touch.Tap(list, 100, 50);
             Assert.Equal(1, picked());
 
             // The drag alone moves the list 100 px, so a tap at the top would land on row 2.
             Touch.Stroke(list, 100, 200, 100, 100);
             Ui.Pump(1500);
-            Touch.Down(list, 100, 5);
-            Touch.Up(list, 100, 5);
+            Touch.Tap(list, 100, 5);
             Assert.True(picked() > 2);
 
             // A few rows after many: the drag has nowhere to go, and the rows stay in place.
             list.SetItems(Touch.Rows(3));
             Touch.Stroke(list, 100, 150, 100, 50);
             Ui.Pump(1000);
-            Touch.Down(list, 100, 50);
-            Touch.Up(list, 100, 50);
+            Touch.Tap(list, 100, 50);
             Assert.Equal(1, picked());
-            Touch.Down(list, 100, 200);
-            Touch.Up(list, 100, 200);
+            Touch.Tap(list, 100, 200);
             Assert.Equal(1, picked());
         }
 
