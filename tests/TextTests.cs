@@ -103,6 +103,11 @@ namespace MintPadCore.Tests
             Assert.Equal("", HtmlUtil.RemoveTagUpgrade("<style>x", "style"));
             Assert.Equal("ab<item>x", HtmlUtil.RemoveTagUpgradeRss("ab<item>x", "item"));
             Assert.Equal("call function now", HtmlUtil.RemoveJavascriptFunction("call function now"));
+            // With no '<' before the tag or '>' after it there is nothing to cut.
+            Assert.Equal("a -- b -- c", HtmlUtil.RemoveCommentTag("a -- b -- c", "--"));
+            Assert.Equal("a<!-- b -- c", HtmlUtil.RemoveCommentTag("a<!-- b -- c", "--"));
+            Assert.Equal("ab", HtmlUtil.RemoveCommentTag("a<!-- x -->b", "--"));
+            Assert.Equal("1|2|3|4|5", HtmlUtil.RemoveTagSpace("1|2|3|4|5", "|"));
         }
 
         [Fact]

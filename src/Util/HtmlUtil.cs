@@ -40,7 +40,11 @@ using System.Text;
 			}
 			int firstIndex4 = str.LastIndexOf("<", firstIndex);
 			int firstIndex5 = str.IndexOf(">", secIndex);
-
+			// With no '<' before the first tag or '>' after the last, there is nothing to cut.
+			if(firstIndex2 == -1 || firstIndex5 == -1)
+			{
+				return str;
+			}
 
 
 			string retStr = str.Substring(0, firstIndex2) + str.Substring(firstIndex5+1);
@@ -49,7 +53,8 @@ using System.Text;
 
 		/// <summary>
 		/// Cuts from the '&lt;' before the first occurrence of tag through the '&gt;' after the
-		/// second; with fewer than two, the string is returned unchanged.
+		/// second; with fewer than two, or no '&lt;' or '&gt;' to cut at, the string is returned
+		/// unchanged.
 		/// </summary>
 		public static string RemoveCommentTag(string str, string tag)
 		{
@@ -64,7 +69,10 @@ using System.Text;
 			int firstIndex2 = str.LastIndexOf("<", firstIndex);
 			
 			int firstIndex3 = str.IndexOf(">", secIndex);
-			
+			if(firstIndex2 == -1 || firstIndex3 == -1)
+			{
+				return str;
+			}
 			
 			string retStr = str.Substring(0, firstIndex2) + str.Substring(firstIndex3+1);
 			return retStr;
