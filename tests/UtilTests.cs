@@ -84,10 +84,10 @@ namespace MintPadCore.Tests
                 Assert.Equal("example.org", loaded["server"]);
                 Assert.Equal("홍길동", loaded["name"]);
 
-                File.WriteAllText(BesideLibrary(name), "# settings\n\nserver: old\nname: old\n");
-                hash["server"] = "new";
+                File.WriteAllText(BesideLibrary(name), "# settings\n\nserver: http://old\nname: old\n");
+                hash["server"] = "http://new";
                 Assert.True(PropertyHandle.SaveProperty(name, hash));
-                Assert.Equal(new[] { "# settings", "", "server: new", "name: 홍길동" }, File.ReadAllLines(BesideLibrary(name)));
+                Assert.Equal(new[] { "# settings", "", "server: http://new", "name: 홍길동" }, File.ReadAllLines(BesideLibrary(name)));
 
                 File.WriteAllText(BesideLibrary(name), "server: a\nno colon here\n");
                 Assert.Null(PropertyHandle.LoadProperty(name));

@@ -84,7 +84,7 @@ namespace MintPadCore.Util
 
 
 				// An existing file is rebuilt line by line: comments, blank lines and lines
-				// without exactly one ':' are copied as they are.
+				// without a ':' are copied as they are. A value may hold colons, as in LoadProperty.
 				if(File.Exists(indir))
 				{
 					input = new StreamReader(indir, Encoding.GetEncoding(949));
@@ -104,7 +104,7 @@ namespace MintPadCore.Util
 							continue;
 						}
 						
-						string[] sp = line.Split(':');
+						string[] sp = line.Split(new char[] { ':' }, 2);
 						
 						if(sp.Length != 2)
 						{
