@@ -178,7 +178,7 @@ namespace MintPadCore.UI
 				return;
 			}
 			// Scrolls so the selected row sits at the top, e.g. index 3 gives 144.
-			topPosition = SelectedIndex * 48;
+			topPosition = SelectedIndex * ITEM_HEIGHT;
 		}
 
 		public void SetTop()
@@ -338,11 +338,11 @@ namespace MintPadCore.UI
 						{
 							// UP snaps to the next row edge and DOWN to the current one, e.g.
 							// topPosition 100 gives 144 or 96.
-							target = topPosition / 48 * 48 + 48;
+							target = topPosition / ITEM_HEIGHT * ITEM_HEIGHT + ITEM_HEIGHT;
 						}
 						else if (gesture.Type == MouseGestureType.DOWN)
 						{
-							target = topPosition / 48 * 48;
+							target = topPosition / ITEM_HEIGHT * ITEM_HEIGHT;
 						}
 					}
 					step = 3;
@@ -373,7 +373,7 @@ namespace MintPadCore.UI
 				}
 				// Stops early once the list overshoots by more than a third of the viewport. With
 				// height 240 the limits are -80 above and Items.Count*48-160 below.
-				if (topPosition < -base.OffImage.Height / 3 || topPosition > Items.Count * 48 - base.OffImage.Height / 3 * 2)
+				if (topPosition < -base.OffImage.Height / 3 || topPosition > Items.Count * ITEM_HEIGHT - base.OffImage.Height / 3 * 2)
 				{
 					BackAnimation();
 					return;
@@ -400,7 +400,7 @@ namespace MintPadCore.UI
 		private void BackAnimation()
 		{
 			int step = 10;
-			if (topPosition >= 0 && topPosition <= Items.Count * 48 - base.OffImage.Height)
+			if (topPosition >= 0 && topPosition <= Items.Count * ITEM_HEIGHT - base.OffImage.Height)
 			{
 				return;
 			}
@@ -432,13 +432,13 @@ namespace MintPadCore.UI
 						break;
 					}
 					// The same landing trick for the bottom edge.
-					if (!fromTop && topPosition > Items.Count * 48 - base.OffImage.Height && topPosition < Items.Count * 48 - base.OffImage.Height + step)
+					if (!fromTop && topPosition > Items.Count * ITEM_HEIGHT - base.OffImage.Height && topPosition < Items.Count * ITEM_HEIGHT - base.OffImage.Height + step)
 					{
-						topPosition = Items.Count * 48 - base.OffImage.Height + step;
+						topPosition = Items.Count * ITEM_HEIGHT - base.OffImage.Height + step;
 					}
 					else
 					{
-						if (!fromTop && topPosition <= Items.Count * 48 - base.OffImage.Height)
+						if (!fromTop && topPosition <= Items.Count * ITEM_HEIGHT - base.OffImage.Height)
 						{
 							break;
 						}
@@ -494,7 +494,7 @@ namespace MintPadCore.UI
 			AnimationEnd();
 			TickerEnd();
 			int position = topPosition + e.Y;
-			SelectedIndex = position / 48;
+			SelectedIndex = position / ITEM_HEIGHT;
 			startTopPosition = topPosition;
 			mouseDownY = e.Y;
 			DownCheckStart();
@@ -515,9 +515,9 @@ namespace MintPadCore.UI
 			if (SelectedIndex != -1)
 			{
 				int position = topPosition + mouseDownY;
-				SelectedIndex = position / 48;
-				int itemTop = SelectedIndex * 48 - topPosition;
-				if (e.Y >= itemTop && e.Y <= itemTop + 48)
+				SelectedIndex = position / ITEM_HEIGHT;
+				int itemTop = SelectedIndex * ITEM_HEIGHT - topPosition;
+				if (e.Y >= itemTop && e.Y <= itemTop + ITEM_HEIGHT)
 				{
 					return;
 				}
@@ -545,7 +545,7 @@ namespace MintPadCore.UI
 			{
 				BackAnimationStart();
 			}
-			else if (Items.Count > 5 && topPosition > Items.Count * 48 - base.Height)
+			else if (Items.Count > 5 && topPosition > Items.Count * ITEM_HEIGHT - base.Height)
 			{
 				BackAnimationStart();
 			}
@@ -611,8 +611,8 @@ namespace MintPadCore.UI
 				offGraphics.FillRectangle(white, new Rectangle(0, 0, Width, Height));
 			}
 			int y = 0;
-			startIndex = topPosition / 48;
-			y = -(topPosition % 48);
+			startIndex = topPosition / ITEM_HEIGHT;
+			y = -(topPosition % ITEM_HEIGHT);
 			for (int i = startIndex; i < Items.Count; i++)
 			{
 				if (i >= 0)
@@ -626,7 +626,7 @@ namespace MintPadCore.UI
 							DrawImage(ImgSelect[SelectImageIndex], 0, y);
 							if (Items[i].img == null)
 							{
-								offGraphics.DrawString(Items[i].Text, upFont, SelectedForegroundBrush, new RectangleF(15f, y + (48 - Items[i].FontHeight) / 2, base.OffImage.Width - 30, Items[i].FontHeight));
+								offGraphics.DrawString(Items[i].Text, upFont, SelectedForegroundBrush, new RectangleF(15f, y + (ITEM_HEIGHT - Items[i].FontHeight) / 2, base.OffImage.Width - 30, Items[i].FontHeight));
 							}
 							else
 							{
@@ -635,7 +635,7 @@ namespace MintPadCore.UI
 								// white. A source x of -tickerIndex (0 or below) shifts the text
 								// left as the ticker runs.
 								selectedKey.SetColorKey(Color.Black, Color.Black);
-								offGraphics.DrawImage(Items[i].img[1], new Rectangle(15, y + (48 - Items[i].FontHeight) / 2, base.OffImage.Width - 30, 20), -tickerIndex, 0, base.OffImage.Width - 30, 20, GraphicsUnit.Pixel, selectedKey);
+								offGraphics.DrawImage(Items[i].img[1], new Rectangle(15, y + (ITEM_HEIGHT - Items[i].FontHeight) / 2, base.OffImage.Width - 30, 20), -tickerIndex, 0, base.OffImage.Width - 30, 20, GraphicsUnit.Pixel, selectedKey);
 							}
 						}
 						else
@@ -643,13 +643,13 @@ namespace MintPadCore.UI
 							DrawImage(ImgNoSelect[SelectImageIndex], 0, y);
 							if (Items[i].img == null)
 							{
-								offGraphics.DrawString(Items[i].Text, upFont, NoSelectedForegroundBrush, new RectangleF(15f, y + (48 - Items[i].FontHeight) / 2, base.OffImage.Width - 30, Items[i].FontHeight));
+								offGraphics.DrawString(Items[i].Text, upFont, NoSelectedForegroundBrush, new RectangleF(15f, y + (ITEM_HEIGHT - Items[i].FontHeight) / 2, base.OffImage.Width - 30, Items[i].FontHeight));
 							}
 							else
 							{
 								ImageAttributes normalKey = new ImageAttributes();
 								normalKey.SetColorKey(Color.White, Color.White);
-								offGraphics.DrawImage(Items[i].img[0], new Rectangle(15, y + (48 - Items[i].FontHeight) / 2, base.OffImage.Width - 30, 20), 0, 0, base.OffImage.Width - 30, 20, GraphicsUnit.Pixel, normalKey);
+								offGraphics.DrawImage(Items[i].img[0], new Rectangle(15, y + (ITEM_HEIGHT - Items[i].FontHeight) / 2, base.OffImage.Width - 30, 20), 0, 0, base.OffImage.Width - 30, 20, GraphicsUnit.Pixel, normalKey);
 							}
 						}
 					}
@@ -689,7 +689,7 @@ namespace MintPadCore.UI
 						}
 					}
 				}
-				y += 48;
+				y += ITEM_HEIGHT;
 				if (y > Height)
 				{
 					break;

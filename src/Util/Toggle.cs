@@ -54,14 +54,14 @@ namespace MintPadCore.Util
 
 		public void ToggleInput()
 		{
-			uint dwState = (uint)(_sipButtonIsVisible ? 8 : 4);
+			uint dwState = _sipButtonIsVisible ? SHFS_HIDESIPBUTTON : SHFS_SHOWSIPBUTTON;
 			SHFullScreen(form.Handle, dwState);
 			_sipButtonIsVisible = !_sipButtonIsVisible;
 		}
 
 		public void ToggleStartIcon()
 		{
-			uint dwState = (uint)(_startIconIsVisible ? 32 : 16);
+			uint dwState = _startIconIsVisible ? SHFS_HIDESTARTICON : SHFS_SHOWSTARTICON;
 			SHFullScreen(form.Handle, dwState);
 			_startIconIsVisible = !_startIconIsVisible;
 		}
@@ -92,7 +92,7 @@ namespace MintPadCore.Util
 			// Taskbar changes apply only to a maximized form; otherwise the call does nothing.
 			if (form.WindowState == FormWindowState.Maximized)
 			{
-				uint dwState = (uint)(_taskbarIsVisible ? 2 : 1);
+				uint dwState = _taskbarIsVisible ? SHFS_HIDETASKBAR : SHFS_SHOWTASKBAR;
 				SHFullScreen(form.Handle, dwState);
 				_taskbarIsVisible = !_taskbarIsVisible;
 			}
