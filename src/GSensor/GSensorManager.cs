@@ -28,10 +28,10 @@ namespace MintPadCore.GSensor
 				return;
 
 			byteRead = Convert.ToByte(0x00);
-			smb380device.smb380_write_ee((byte)43, byteRead);
+			smb380device.smb380_write_ee(43, byteRead);
 
 			byteRead = Convert.ToByte(0x80);
-			smb380device.smb380_write_ee((byte)53, byteRead);
+			smb380device.smb380_write_ee(53, byteRead);
 
 			// Each soft reset is followed by a 50 ms wait before the next device access.
 			smb380device.smb380_soft_reset();
@@ -45,18 +45,18 @@ namespace MintPadCore.GSensor
 			smb380device.smb380_soft_reset();
 			Thread.Sleep(50);
 
-			smb380device.smb380_set_mode((byte)0);
+			smb380device.smb380_set_mode(0);
 			Thread.Sleep(50);
 
 			smb380device.smb380_get_interrupt_mask(ref interrupt_mask);
-			smb380device.smb380_set_low_g_int((byte)0);
-			smb380device.smb380_set_high_g_int((byte)0);
-			smb380device.smb380_set_advanced_int((byte)1);
-			smb380device.smb380_set_alert_int((byte)0);
-			smb380device.smb380_set_any_motion_int((byte)0);
-			smb380device.smb380_set_advanced_int((byte)0);
+			smb380device.smb380_set_low_g_int(0);
+			smb380device.smb380_set_high_g_int(0);
+			smb380device.smb380_set_advanced_int(1);
+			smb380device.smb380_set_alert_int(0);
+			smb380device.smb380_set_any_motion_int(0);
+			smb380device.smb380_set_advanced_int(0);
 			smb380device.smb380_reset_interrupt();
-			smb380device.smb380_set_interrupt_mask((byte)0);
+			smb380device.smb380_set_interrupt_mask(0);
 
 			// Blocks, polling every 100 ms, until the thread has begun running.
 			CreateInterruptThread();
@@ -67,8 +67,8 @@ namespace MintPadCore.GSensor
 				smb380device.smb380_set_high_g_threshold(Convert.ToByte(0xC8));
 				smb380device.smb380_set_high_g_hysteresis(Convert.ToByte(0x00));
 				smb380device.smb380_set_high_g_duration(Convert.ToByte(0x41));
-				smb380device.smb380_set_high_g_countdown((byte)0);
-				smb380device.smb380_set_high_g_int((byte)1);
+				smb380device.smb380_set_high_g_countdown(0);
+				smb380device.smb380_set_high_g_int(1);
 			}
 		}
 
@@ -79,12 +79,12 @@ namespace MintPadCore.GSensor
 			DeinitInterruptThread();
 
 			smb380device.smb380_get_interrupt_mask(ref interrupt_mask);
-			smb380device.smb380_set_low_g_int((byte)0);
-			smb380device.smb380_set_high_g_int((byte)0);
-			smb380device.smb380_set_advanced_int((byte)1);
-			smb380device.smb380_set_alert_int((byte)0);
-			smb380device.smb380_set_any_motion_int((byte)0);
-			smb380device.smb380_set_advanced_int((byte)0);
+			smb380device.smb380_set_low_g_int(0);
+			smb380device.smb380_set_high_g_int(0);
+			smb380device.smb380_set_advanced_int(1);
+			smb380device.smb380_set_alert_int(0);
+			smb380device.smb380_set_any_motion_int(0);
+			smb380device.smb380_set_advanced_int(0);
 			smb380device.smb380_reset_interrupt();
 
 			smb380device.smb380_wait_interrupt(ref interrupt_mask);
@@ -92,11 +92,11 @@ namespace MintPadCore.GSensor
 
 			Thread.Sleep(50);
 
-			smb380device.smb380_set_mode((byte)0);
+			smb380device.smb380_set_mode(0);
 
 			Thread.Sleep(50);
 
-			smb380device.smb380_set_interrupt_mask((byte)0);
+			smb380device.smb380_set_interrupt_mask(0);
 		}
 
 		/// <summary>
