@@ -24,8 +24,7 @@ namespace MintPadCore.Sound
 		{
 			try
 			{
-				bool ret = PlaySound(fileName, IntPtr.Zero, SND_FILENAME);
-				return ret;
+				return PlaySound(fileName, IntPtr.Zero, SND_FILENAME);
 			}
 			catch (Exception)
 			{
@@ -37,8 +36,7 @@ namespace MintPadCore.Sound
 		{
 			try
 			{
-				bool ret = PlaySound(data, IntPtr.Zero, SND_MEMORY);
-				return ret;
+				return PlaySound(data, IntPtr.Zero, SND_MEMORY);
 			}
 			catch (Exception)
 			{

@@ -151,8 +151,7 @@ namespace MintPadCore.UI
 		/// </summary>
 		protected void MouseEventProcess()
 		{
-			MouseEvent e;
-            e = mouseEventStack.Pop();
+			MouseEvent e = mouseEventStack.Pop();
             Point firstPoint = e.MousePoint;
             Point targetPoint = new Point(); targetPoint.X = -1; targetPoint.Y = -1;
             // A release within 50 px of the press on both axes is a tap: no gesture is raised.

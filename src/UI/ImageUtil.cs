@@ -16,9 +16,8 @@ namespace MintPadCore.UI
 		/// <summary>
 		/// Returns null when the file is missing or cannot be decoded as an image.
 		/// </summary>
-		public static Bitmap GetImage(String str)
+		public static Bitmap GetImage(String imgPath)
 		{
-			string imgPath = str;
 			if (!File.Exists(imgPath))
 				return null;
 			// The whole file is read into memory so the file can be closed before decoding; the

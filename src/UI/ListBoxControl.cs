@@ -123,9 +123,7 @@ namespace MintPadCore.UI
 			downCheckTimer.Interval = 100;
 			downCheckTimer.Tick += downCheckTimer_Tick;
 			downCheckTimer.Enabled = false;
-			Microsoft.WindowsCE.Forms.LogFont upLogFont = null;
-			Microsoft.WindowsCE.Forms.LogFont downLogFont = null;
-			upLogFont = new Microsoft.WindowsCE.Forms.LogFont();
+			Microsoft.WindowsCE.Forms.LogFont upLogFont = new Microsoft.WindowsCE.Forms.LogFont();
 			upLogFont.Height = 22;
 			upLogFont.Width = 7;
 			upLogFont.Escapement = 0;
@@ -140,7 +138,7 @@ namespace MintPadCore.UI
 			upLogFont.Quality = Microsoft.WindowsCE.Forms.LogFontQuality.CLEARTYPE_QUALITY;
 			upLogFont.PitchAndFamily = Microsoft.WindowsCE.Forms.LogFontPitchAndFamily.Variable | Microsoft.WindowsCE.Forms.LogFontPitchAndFamily.Roman;
 			upLogFont.FaceName = "맑은 고딕";
-			downLogFont = new Microsoft.WindowsCE.Forms.LogFont();
+			Microsoft.WindowsCE.Forms.LogFont downLogFont = new Microsoft.WindowsCE.Forms.LogFont();
 			downLogFont.Height = 13;
 			downLogFont.Width = 5;
 			downLogFont.Escapement = 0;

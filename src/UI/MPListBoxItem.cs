@@ -23,8 +23,8 @@ namespace MintPadCore.UI
         /// </summary>
         public MPListBoxItem(string text)
         {
-            int barPos = -1;
-            if ((barPos = text.IndexOf("|")) == -1)
+            int barPos = text.IndexOf("|");
+            if (barPos == -1)
             {
                 Text = text;
                 return;
@@ -37,7 +37,6 @@ namespace MintPadCore.UI
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            Graphics g = e.Graphics;
         }
 
         /// <summary>
@@ -54,8 +53,7 @@ namespace MintPadCore.UI
                 for (int i = Text.Length; i > 0; i--)
                 {
                     string str = Text.Substring(0, i);
-                    SizeF strSize = new SizeF();
-                    strSize = g.MeasureString(str, font);
+                    SizeF strSize = g.MeasureString(str, font);
                     if (FontWidth == -1)
                         FontWidth = (int)strSize.Width;
                     if (FontHeight == -1)

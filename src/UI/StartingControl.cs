@@ -39,9 +39,8 @@ namespace MintPadCore.UI
 			{
 				try
 				{
-					Bitmap bitmap = MintPadCore.UI.Capture.DoCapture();
-					capture = bitmap;
-					DrawAnimation(bitmap, newImg, MouseGestureType.LEFT);
+					capture = MintPadCore.UI.Capture.DoCapture();
+					DrawAnimation(capture, newImg, MouseGestureType.LEFT);
 				}
 				catch
 				{

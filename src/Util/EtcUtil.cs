@@ -7,8 +7,7 @@ namespace MintPadCore.Util
 	{
 		public static int[] GetToday()
 		{
-			DateTime date = DateTime.Now;
-			DateTime currentDate = new DateTime(date.Ticks);
+			DateTime currentDate = DateTime.Now;
 			int year = currentDate.Year;
 			int month = currentDate.Month;
 			int day = currentDate.Day;
@@ -29,8 +28,7 @@ namespace MintPadCore.Util
 		/// </summary>
 		public static String GetCurrentTimeString()
 		{
-			DateTime date = DateTime.Now;
-			DateTime currentDate = new DateTime(date.Ticks);
+			DateTime currentDate = DateTime.Now;
 
 			StringBuilder buf = new StringBuilder();
 			buf.Append(currentDate.Hour + "시 " + currentDate.Minute + "분");

@@ -23,9 +23,6 @@ using System.Text;
 			}
 			int firstIndex2 = str.LastIndexOf("<", firstIndex);
 			
-			int firstIndex3 = str.IndexOf(">", secIndex);
-			
-			
 			firstIndex = str.IndexOf(tag, secIndex+1);
 			//tag가 없을때
 			if(firstIndex == -1)
@@ -38,7 +35,6 @@ using System.Text;
 			{
 				return str;
 			}
-			int firstIndex4 = str.LastIndexOf("<", firstIndex);
 			int firstIndex5 = str.IndexOf(">", secIndex);
 			// With no '<' before the first tag or '>' after the last, there is nothing to cut.
 			if(firstIndex2 == -1 || firstIndex5 == -1)
@@ -165,10 +161,7 @@ using System.Text;
 			strB.Append(str.Substring(indexB+1, indexC-indexB-1));
 			strB.Append(str.Substring(indexD+1));
 
-			string str2 = strB.ToString();
-			str2 = RemoveATag(str2);
-
-			return str2;
+			return RemoveATag(strB.ToString());
 		}
 
 

@@ -111,10 +111,8 @@ namespace MintPadCore.Util
 			return ret;
 		}
 
-		static public Bitmap GetImageFromPath(string str)
+		static public Bitmap GetImageFromPath(string imgName)
 		{
-			string imgName = str;
-
 			if(!File.Exists(imgName))
 			{
 				return null;

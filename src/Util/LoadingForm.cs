@@ -25,8 +25,7 @@ namespace MintPadCore.Util
             if (isFull)
             {
                 // Full-screen toggling runs before InitializeComponent.
-                Toggle t=new Toggle(this);
-                t.ToggleFull();
+                new Toggle(this).ToggleFull();
             }
             //
             // Required for Windows Form Designer support

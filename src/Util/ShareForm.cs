@@ -37,14 +37,12 @@ namespace MintPadCore.Util
 		{
 			comboBox.Focus();
 			comboBox.DroppedDown = true;
-			bool isDesktop = Platform.IsDesktopWindows;
 		}
 		
 		public static void DropUp(ComboBox comboBox)
 		{
 			comboBox.Focus();
 			comboBox.DroppedDown = false;
-			bool isDesktop = Platform.IsDesktopWindows;
 		}
 
         /// <summary>

@@ -23,7 +23,6 @@ namespace MintPadCore.Util
             int findstart;
             int next = 0;
 
-            int count = 0;
             while ((findstart = lowerString.IndexOf(rTag, next)) != -1)
             {
                 // Copies the text between the previous match end and this start tag;
@@ -33,8 +32,6 @@ namespace MintPadCore.Util
 
                 if (next < findstart + lTag.Length)
                     break;
-
-                count++;
             }
             // Handles a start tag with no end tag: everything from that tag onward is kept as is.
             if (findstart != -1)

@@ -52,9 +52,7 @@ namespace Util.Naver
 				url.Append("&sID=1");
 				url.Append("&sLogin=false");
 
-				string sendurl = url.ToString();
-
-				myRequest = (HttpWebRequest) HttpWebRequest.Create(sendurl);
+				myRequest = (HttpWebRequest) HttpWebRequest.Create(url.ToString());
 				myRequest.Method = "POST";
 				myRequest.Accept = "*/*";
 				myRequest.UserAgent = "Mozilla/4.0 (compatible; MSIE 7.0; Windows NT 5.1; InfoPath.2; .NET CLR 2.0.50727)";
