@@ -346,11 +346,11 @@ namespace MintPadCore.UI
         /// </summary>
         protected void DrawAlpha(Graphics gx, Bitmap image, byte transp, int x, int y)
         {
-            using (Graphics gx1 = Graphics.FromImage(image))
+            using (Graphics imageGraphics = Graphics.FromImage(image))
             {
-                int dg1 = PlatformAPIs.GetLastError();
-                IntPtr hdc = gx1.GetHdc();
-                IntPtr hdc1 = gx.GetHdc();
+                int lastError = PlatformAPIs.GetLastError();
+                IntPtr imageHdc = imageGraphics.GetHdc();
+                IntPtr destHdc = gx.GetHdc();
                 BlendFunction blendFunc = new BlendFunction();
                 blendFunc.BlendOp = ACBlendOptions.AC_SRC_OVER;
                 blendFunc.BlendFlags = ACBlendFlags.KDY0;
@@ -358,19 +358,19 @@ namespace MintPadCore.UI
                 blendFunc.AlphaFormat = 0;
                 try
                 {
-                    int desthdc = PlatformAPIs.GetDeviceCaps(hdc, 120);
-                    int dg = PlatformAPIs.GetDeviceCaps(hdc1, 120);
-                    PlatformAPIs.AlphaBlend(hdc1, x, y, image.Width, image.Height,
-                        hdc, 0, 0, image.Width, image.Height, blendFunc);
+                    int imageBlendCaps = PlatformAPIs.GetDeviceCaps(imageHdc, 120);
+                    int destBlendCaps = PlatformAPIs.GetDeviceCaps(destHdc, 120);
+                    PlatformAPIs.AlphaBlend(destHdc, x, y, image.Width, image.Height,
+                        imageHdc, 0, 0, image.Width, image.Height, blendFunc);
                 }
                 catch (Exception)
                 {
-                    dg1 = PlatformAPIs.GetLastError();
+                    lastError = PlatformAPIs.GetLastError();
                 }
                 // Both device contexts are released before their Graphics objects are used again
                 // or disposed.
-                gx1.ReleaseHdc(hdc);
-                gx.ReleaseHdc(hdc1);
+                imageGraphics.ReleaseHdc(imageHdc);
+                gx.ReleaseHdc(destHdc);
             }
         }
 

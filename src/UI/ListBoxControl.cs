@@ -702,12 +702,12 @@ namespace MintPadCore.UI
 			if (ImgNoSelect[0] == null)
 			{
 				Assembly executingAssembly = Assembly.GetExecutingAssembly();
-				string text = "MintPadCore.img.list.";
+				string resourcePrefix = "MintPadCore.img.list.";
 				// Both unselected slots use the same image; only the selected images differ.
-				ImgNoSelect[0] = new Bitmap(executingAssembly.GetManifestResourceStream(text + "new_list.png"));
-				ImgNoSelect[1] = new Bitmap(executingAssembly.GetManifestResourceStream(text + "new_list.png"));
-				ImgSelect[0] = new Bitmap(executingAssembly.GetManifestResourceStream(text + "new_list_select01.png"));
-				ImgSelect[1] = new Bitmap(executingAssembly.GetManifestResourceStream(text + "new_list_select02.png"));
+				ImgNoSelect[0] = new Bitmap(executingAssembly.GetManifestResourceStream(resourcePrefix + "new_list.png"));
+				ImgNoSelect[1] = new Bitmap(executingAssembly.GetManifestResourceStream(resourcePrefix + "new_list.png"));
+				ImgSelect[0] = new Bitmap(executingAssembly.GetManifestResourceStream(resourcePrefix + "new_list_select01.png"));
+				ImgSelect[1] = new Bitmap(executingAssembly.GetManifestResourceStream(resourcePrefix + "new_list_select02.png"));
 			}
 		}
 

@@ -66,12 +66,12 @@ namespace MintPadCore.UI
             baseLoad = new Bitmap(asm.GetManifestResourceStream("MintPadCore.img.loading.Loading_base.png"));
         }
 
-        public static void Start(BaseForm o,ThreadFunction function)
+        public static void Start(BaseForm form,ThreadFunction function)
         {
             if (instance == null)
                 instance = new LoadingControl();
             index = 0;
-            owner = o;
+            owner = form;
 
             instance.Size = new Size(50, 50);
 

@@ -67,27 +67,27 @@ namespace MintPadCore.UI
             {
                 startIndex = 0;
             }
-            int i = 0;
+            int y = 0;
             startIndex = topPosition / ITEM_HEIGHT;
-            i = -(topPosition % ITEM_HEIGHT);
+            y = -(topPosition % ITEM_HEIGHT);
 
             for (int index = startIndex; index < Items.Count; index++)
             {
                 if (selectedIndex == index)
                 {
-                    g.FillRectangle(selectedBackgroundBrush, new Rectangle(0, i, Width, ITEM_HEIGHT));
-                    g.DrawString(Items[index].Text, font, selectedForegroundBrush, new RectangleF(0, i + ITEM_TOP_MARGIN, Width, ITEM_HEIGHT - ITEM_TOP_MARGIN));
+                    g.FillRectangle(selectedBackgroundBrush, new Rectangle(0, y, Width, ITEM_HEIGHT));
+                    g.DrawString(Items[index].Text, font, selectedForegroundBrush, new RectangleF(0, y + ITEM_TOP_MARGIN, Width, ITEM_HEIGHT - ITEM_TOP_MARGIN));
                 }
                 else
                 {
-                    g.DrawString(Items[index].Text, font, brush, new RectangleF(0, i + ITEM_TOP_MARGIN, Width, ITEM_HEIGHT - ITEM_TOP_MARGIN));
+                    g.DrawString(Items[index].Text, font, brush, new RectangleF(0, y + ITEM_TOP_MARGIN, Width, ITEM_HEIGHT - ITEM_TOP_MARGIN));
                 }
 
                 using (Pen line = new Pen(Color.Gray, 1))
-                    g.DrawLine(line, 0, i + ITEM_HEIGHT, Width, i + ITEM_HEIGHT);
+                    g.DrawLine(line, 0, y + ITEM_HEIGHT, Width, y + ITEM_HEIGHT);
 
-                i += ITEM_HEIGHT;
-                if (i > Height)
+                y += ITEM_HEIGHT;
+                if (y > Height)
                     return;
 
             }

@@ -42,7 +42,7 @@ namespace MintPadCore.UI
         StopWatch sw = new StopWatch();
         Bitmap bufImage;
         Graphics g;
-        Graphics gg;
+        Graphics onGraphics;
 
         DateTime lastMoveTime;
 
@@ -60,7 +60,7 @@ namespace MintPadCore.UI
             Items = new List<MPListBoxItem>();
             this.BackColor = Color.White;
             thread = new Thread(animation);
-            gg = this.CreateGraphics();
+            onGraphics = this.CreateGraphics();
         }
 
         /// <summary>
@@ -83,27 +83,27 @@ namespace MintPadCore.UI
             if (Items.Count == 0)
             {
                 bufImage = new Bitmap(Width, Height);
-                using (Graphics ggg = Graphics.FromImage(bufImage))
+                using (Graphics bufGraphics = Graphics.FromImage(bufImage))
                 using (SolidBrush backBrush = new SolidBrush(BackColor))
-                    ggg.FillRectangle(backBrush, new Rectangle(0, 0, bufImage.Width, bufImage.Height));
+                    bufGraphics.FillRectangle(backBrush, new Rectangle(0, 0, bufImage.Width, bufImage.Height));
             }
             else
             {
                 bufImage = new Bitmap(Width, Math.Max(Height, Items.Count * ITEM_HEIGHT));
-                Graphics ggg = Graphics.FromImage(bufImage);
+                Graphics bufGraphics = Graphics.FromImage(bufImage);
                 SolidBrush backBrush = new SolidBrush(BackColor);
                 Pen line = new Pen(Color.Gray, 1);
-                ggg.FillRectangle(backBrush, new Rectangle(0, 0, bufImage.Width, bufImage.Height));
-                int i = 0;
+                bufGraphics.FillRectangle(backBrush, new Rectangle(0, 0, bufImage.Width, bufImage.Height));
+                int y = 0;
                 for (int index = 0; index < Items.Count; index++)
                 {
-                    i = index * ITEM_HEIGHT;
-                    ggg.DrawString(Items[index].Text, font, brush, new RectangleF(0, i + ITEM_TOP_MARGIN, Width, ITEM_HEIGHT - ITEM_TOP_MARGIN));
-                    ggg.DrawLine(line, 0, i + ITEM_HEIGHT, Width, i + ITEM_HEIGHT);
+                    y = index * ITEM_HEIGHT;
+                    bufGraphics.DrawString(Items[index].Text, font, brush, new RectangleF(0, y + ITEM_TOP_MARGIN, Width, ITEM_HEIGHT - ITEM_TOP_MARGIN));
+                    bufGraphics.DrawLine(line, 0, y + ITEM_HEIGHT, Width, y + ITEM_HEIGHT);
                 }
                 line.Dispose();
                 backBrush.Dispose();
-                ggg.Dispose();
+                bufGraphics.Dispose();
             }
         }
 
@@ -124,11 +124,11 @@ namespace MintPadCore.UI
 
                 if (selectedIndex != -1)
                 {
-                    int i = selectedIndex * ITEM_HEIGHT - topPosition;
-                    g.FillRectangle(selectedBackgroundBrush, new Rectangle(0, i, Width, ITEM_HEIGHT));
+                    int y = selectedIndex * ITEM_HEIGHT - topPosition;
+                    g.FillRectangle(selectedBackgroundBrush, new Rectangle(0, y, Width, ITEM_HEIGHT));
                     if (selectedIndex < Items.Count)
                     {
-                        g.DrawString(Items[selectedIndex].Text, font, selectedForegroundBrush, new RectangleF(0, i + ITEM_TOP_MARGIN, Width, ITEM_HEIGHT - ITEM_TOP_MARGIN));
+                        g.DrawString(Items[selectedIndex].Text, font, selectedForegroundBrush, new RectangleF(0, y + ITEM_TOP_MARGIN, Width, ITEM_HEIGHT - ITEM_TOP_MARGIN));
                     }
                 }
 
@@ -159,10 +159,10 @@ namespace MintPadCore.UI
         protected override void OnResize(EventArgs e)
         {
             base.OnResize(e);
-            if (gg != null)
+            if (onGraphics != null)
             {
-                gg.Dispose();
-                gg = this.CreateGraphics();
+                onGraphics.Dispose();
+                onGraphics = this.CreateGraphics();
             }
         }
 
@@ -171,9 +171,9 @@ namespace MintPadCore.UI
             base.OnMouseDown(e);
 
 
-            int n = topPosition + e.Y;
+            int position = topPosition + e.Y;
 
-            selectedIndex = n / ITEM_HEIGHT;
+            selectedIndex = position / ITEM_HEIGHT;
             
             mouseDownX = e.X;
             mouseDownY = e.Y;
@@ -327,14 +327,14 @@ namespace MintPadCore.UI
 
             if (bufImage == null)
                 Reset();
-            gg.DrawImage(bufImage, new Rectangle(0, 0, this.Width, this.Height), new Rectangle(0, topPosition, this.Width, this.Height), GraphicsUnit.Pixel);
+            onGraphics.DrawImage(bufImage, new Rectangle(0, 0, this.Width, this.Height), new Rectangle(0, topPosition, this.Width, this.Height), GraphicsUnit.Pixel);
             if (selectedIndex != -1)
             {
-                int i = selectedIndex * ITEM_HEIGHT - topPosition;
-                gg.FillRectangle(selectedBackgroundBrush, new Rectangle(0, i, Width, ITEM_HEIGHT));
+                int y = selectedIndex * ITEM_HEIGHT - topPosition;
+                onGraphics.FillRectangle(selectedBackgroundBrush, new Rectangle(0, y, Width, ITEM_HEIGHT));
                 if (selectedIndex < Items.Count)
                 {
-                    gg.DrawString(Items[selectedIndex].Text, font, selectedForegroundBrush, new RectangleF(0, i + ITEM_TOP_MARGIN, Width, ITEM_HEIGHT - ITEM_TOP_MARGIN));
+                    onGraphics.DrawString(Items[selectedIndex].Text, font, selectedForegroundBrush, new RectangleF(0, y + ITEM_TOP_MARGIN, Width, ITEM_HEIGHT - ITEM_TOP_MARGIN));
                 }
             }
 

@@ -101,9 +101,9 @@ namespace MintPadCore.UI
         {
             base.OnMouseDown(e);
 
-            int n = topPosition + e.Y;
+            int position = topPosition + e.Y;
 
-            selectedIndex = n / ITEM_HEIGHT;
+            selectedIndex = position / ITEM_HEIGHT;
 
             if (thread != null)
                 thread.Abort();
@@ -168,12 +168,12 @@ namespace MintPadCore.UI
             // of selection.
             selectedIndex = -1;
 
-            int t = topPosition;
+            int oldPos = topPosition;
 
             // Follows the finger from the press point with no clamp, so the list can be pulled
             // past either end.
             topPosition = startTopPosition + mouseDownY - e.Y;
-            if (t == topPosition)
+            if (oldPos == topPosition)
                 return;
 
             Draw();
@@ -251,7 +251,7 @@ namespace MintPadCore.UI
 
             // Finger moved up (Y smaller) means content scrolls on, so the offset grows.
             isUp = mouseMoveY <= oldMouseMoveY;
-            UpMinusMove = Math.Abs(e.Y - oldMouseMoveY);
+            flingDistance = Math.Abs(e.Y - oldMouseMoveY);
 
             if (thread != null)
                 thread.Abort();
@@ -260,7 +260,7 @@ namespace MintPadCore.UI
             thread.Start();
         }
 
-        int UpMinusMove = 0;
+        int flingDistance = 0;
         bool isTop = false;
         bool isUp = false;
         public void SetItems(string[] strs)
@@ -295,10 +295,10 @@ namespace MintPadCore.UI
         /// </summary>
         private void animation()
         {
-            int frameDelay = UpMinusMove / 10;
-            int cnt = frameDelay * 3;
+            int speed = flingDistance / 10;
+            int cnt = speed * 3;
             cnt += 5;
-            int ms_interval = 150 - (frameDelay * 10);
+            int ms_interval = 150 - (speed * 10);
             // Any negative interval becomes 5 ms, so fast flings run at the quickest rate.
             ms_interval = ms_interval < 0 ? 5 : ms_interval;
             // How far past either end a fling may coast before the bounce back takes over.
@@ -442,40 +442,40 @@ namespace MintPadCore.UI
                 offGraphics.FillRectangle(backBrush, new Rectangle(0, 0, Width, Height));
             Pen line = new Pen(Color.Gray, 1);
 
-            int i = 0;
+            int y = 0;
             startIndex = topPosition / ITEM_HEIGHT;
             // Pixel Y of the first visible row, e.g. offset 95 gives row 2 starting at -15.
-            i = -(topPosition % ITEM_HEIGHT);
+            y = -(topPosition % ITEM_HEIGHT);
             bool first = true;
             for (int index = startIndex; index < Items.Count; index++)
             {
                 if (index < 0)
                 {
-                    i += ITEM_HEIGHT;
+                    y += ITEM_HEIGHT;
                     continue;
                 }
                 if (selectedIndex == index)
                 {
-                    offGraphics.FillRectangle(selectedBackgroundBrush, new Rectangle(0, i, Width, ITEM_HEIGHT));
-                    offGraphics.DrawString(Items[index].Text, font, selectedForegroundBrush, new RectangleF(0, i + ITEM_TOP_MARGIN, Width, ITEM_HEIGHT - ITEM_TOP_MARGIN));
+                    offGraphics.FillRectangle(selectedBackgroundBrush, new Rectangle(0, y, Width, ITEM_HEIGHT));
+                    offGraphics.DrawString(Items[index].Text, font, selectedForegroundBrush, new RectangleF(0, y + ITEM_TOP_MARGIN, Width, ITEM_HEIGHT - ITEM_TOP_MARGIN));
                 }
                 else
                 {
-                    offGraphics.DrawString(Items[index].Text, font, brush, new RectangleF(0, i + ITEM_TOP_MARGIN, Width, ITEM_HEIGHT - ITEM_TOP_MARGIN));
+                    offGraphics.DrawString(Items[index].Text, font, brush, new RectangleF(0, y + ITEM_TOP_MARGIN, Width, ITEM_HEIGHT - ITEM_TOP_MARGIN));
                 }
 
                 // A line above only the first drawn row. Every row gets a line below.
                 if (first)
                 {
                     first = false;
-                    offGraphics.DrawLine(line, 0, i, Width, i);
+                    offGraphics.DrawLine(line, 0, y, Width, y);
                 }
 
-                offGraphics.DrawLine(line, 0, i + ITEM_HEIGHT, Width, i + ITEM_HEIGHT);
+                offGraphics.DrawLine(line, 0, y + ITEM_HEIGHT, Width, y + ITEM_HEIGHT);
 
-                i += ITEM_HEIGHT;
+                y += ITEM_HEIGHT;
                 // Stops once the rows reach past the control's bottom edge.
-                if (i > Height)
+                if (y > Height)
                     break;
 
             }

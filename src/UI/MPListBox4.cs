@@ -199,10 +199,10 @@ namespace MintPadCore.UI
                 this.tickerThread.Abort();
             }
 
-            int topTemp = this.topPosition;
+            int oldTop = this.topPosition;
             // Content follows the finger: dragging up by 50 px increases topPosition by 50.
             this.topPosition = this.startTopPosition + this.mouseDownY - e.Y;
-            if (topTemp != this.topPosition)
+            if (oldTop != this.topPosition)
             {
                 this.Draw();
             }
@@ -255,7 +255,7 @@ namespace MintPadCore.UI
                 return;
             }
             
-            int calYPosition = m.y;
+            int strokeStartY = m.y;
 
             // Walks back through samples from the last 100 ms to find where the recent stroke
             // began; the distance to the release point sets flick strength.
@@ -265,18 +265,18 @@ namespace MintPadCore.UI
                 deltaTick = sw.DeltaTime_ms(currentTick, m.tick);
                 if (m.y != e.Y && deltaTick < 100)
                 {
-                    calYPosition = m.y;
+                    strokeStartY = m.y;
                 }
-                else if (deltaTick >= 100 && calYPosition == e.Y && e.Y != m.y)
+                else if (deltaTick >= 100 && strokeStartY == e.Y && e.Y != m.y)
                 {
-                    calYPosition = m.y;
+                    strokeStartY = m.y;
                     break;
                 }
                 
             }
             // A finger moving up scrolls content down the list (topPosition grows).
-            this.isUp = (e.Y <= calYPosition);
-            UpMinusMove = Math.Abs(e.Y - calYPosition);
+            this.isUp = (e.Y <= strokeStartY);
+            flingDistance = Math.Abs(e.Y - strokeStartY);
 
             if (this.thread != null)
             { 
@@ -291,11 +291,11 @@ namespace MintPadCore.UI
             // A tap below the last row selects nothing.
             if (this.selectedIndex != -1 && this.selectedIndex < this.Items.Count)
             {
-                MPListBoxSelectEventArgs ex = new MPListBoxSelectEventArgs();
-                ex.Index = this.selectedIndex;
+                MPListBoxSelectEventArgs args = new MPListBoxSelectEventArgs();
+                args.Index = this.selectedIndex;
                 if (this.Select != null)
                 {
-                    this.Select(this, ex);
+                    this.Select(this, args);
                 }
             }
         }
@@ -321,21 +321,21 @@ namespace MintPadCore.UI
             this.thread.Start();
         }
 
-        int UpMinusMove;
+        int flingDistance;
         bool isTop;
         bool isUp;
 
         /// <summary>
-        /// Flick momentum: 5 px steps with the delay growing as it slows. For UpMinusMove 60, div
+        /// Flick momentum: 5 px steps with the delay growing as it slows. For flingDistance 60, speed
         /// is 6, giving 23 steps at 40 ms and then a slowdown of steps until the delay passes 150
         /// ms.
         /// </summary>
         void animation()
         {
-            int div = UpMinusMove / 10;
-            int count = div * 3;
+            int speed = flingDistance / 10;
+            int count = speed * 3;
             count += 5;
-            int delay = 100 - (div * 10);
+            int delay = 100 - (speed * 10);
             // A strong flick pushes the delay negative; it is clamped to 5 ms.
             delay = delay < 0 ? 5 : delay;
             // Overscroll allowed before the bounce back starts during a flick.

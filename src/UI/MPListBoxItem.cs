@@ -74,12 +74,12 @@ namespace MintPadCore.UI
                 for (int j = 0; j < 2; j++)
                 {
                     img[j] = new Bitmap(FontWidth, FontHeight);
-                    using (Graphics ggg = Graphics.FromImage(img[j]))
+                    using (Graphics imageGraphics = Graphics.FromImage(img[j]))
                     using (SolidBrush back = new SolidBrush(j == 1 ? Color.Black : Color.White))
                     using (SolidBrush fore = new SolidBrush(j == 0 ? Color.Black : Color.White))
                     {
-                        ggg.FillRectangle(back, new Rectangle(0, 0, FontWidth, FontHeight));
-                        ggg.DrawString(Text, font, fore, new RectangleF(0, 0, FontWidth, FontHeight));
+                        imageGraphics.FillRectangle(back, new Rectangle(0, 0, FontWidth, FontHeight));
+                        imageGraphics.DrawString(Text, font, fore, new RectangleF(0, 0, FontWidth, FontHeight));
                     }
                 }
             }
