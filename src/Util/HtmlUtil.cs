@@ -21,7 +21,7 @@ using System.Text;
 			{
 				return str;
 			}
-			int firstIndex2 = str.LastIndexOf("<", firstIndex);
+			int cutStart = str.LastIndexOf("<", firstIndex);
 			
 			firstIndex = str.IndexOf(tag, secIndex+1);
 			//tag가 없을때
@@ -35,15 +35,15 @@ using System.Text;
 			{
 				return str;
 			}
-			int firstIndex5 = str.IndexOf(">", secIndex);
+			int cutEnd = str.IndexOf(">", secIndex);
 			// With no '<' before the first tag or '>' after the last, there is nothing to cut.
-			if(firstIndex2 == -1 || firstIndex5 == -1)
+			if(cutStart == -1 || cutEnd == -1)
 			{
 				return str;
 			}
 
 
-			string retStr = str.Substring(0, firstIndex2) + str.Substring(firstIndex5+1);
+			string retStr = str.Substring(0, cutStart) + str.Substring(cutEnd+1);
 			return retStr;
 		}
 
@@ -62,15 +62,15 @@ using System.Text;
 			{
 				return str;
 			}
-			int firstIndex2 = str.LastIndexOf("<", firstIndex);
+			int cutStart = str.LastIndexOf("<", firstIndex);
 			
-			int firstIndex3 = str.IndexOf(">", secIndex);
-			if(firstIndex2 == -1 || firstIndex3 == -1)
+			int cutEnd = str.IndexOf(">", secIndex);
+			if(cutStart == -1 || cutEnd == -1)
 			{
 				return str;
 			}
 			
-			string retStr = str.Substring(0, firstIndex2) + str.Substring(firstIndex3+1);
+			string retStr = str.Substring(0, cutStart) + str.Substring(cutEnd+1);
 			return retStr;
 		}
 
@@ -83,12 +83,12 @@ using System.Text;
 			string strTail = "/"+tag+">";
 			int startIndex = 0;
 			int beginIndex = 0;
-			string str2 = str.ToLower();
+			string lowerStr = str.ToLower();
 			StringBuilder strB = new StringBuilder();
-			while((startIndex = str2.IndexOf(strHeader, beginIndex)) != -1)
+			while((startIndex = lowerStr.IndexOf(strHeader, beginIndex)) != -1)
 			{
 				strB.Append(StringUtilLevelTwo.SubstringStartEnd(str, beginIndex, startIndex-1));
-				int tailIndex = str2.IndexOf(strTail, startIndex);
+				int tailIndex = lowerStr.IndexOf(strTail, startIndex);
 				// An unclosed opening tag drops everything after it.
 				if(tailIndex == -1)
 				{

@@ -79,15 +79,15 @@ namespace MintPadCore.Util
 			try
 			{
 				//실행파일위치 + 디렉토리이름 추출
-				string indir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName)
+				string inName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetModules()[0].FullyQualifiedName)
 					+"\\"+filename;
 
 
 				// An existing file is rebuilt line by line: comments, blank lines and lines
 				// without a ':' are copied as they are. A value may hold colons, as in LoadProperty.
-				if(File.Exists(indir))
+				if(File.Exists(inName))
 				{
-					input = new StreamReader(indir, Encoding.GetEncoding(949));
+					input = new StreamReader(inName, Encoding.GetEncoding(949));
 					ms = new MemoryStream();
 					sw = new StreamWriter(ms, Encoding.GetEncoding(949));
 
@@ -146,11 +146,11 @@ namespace MintPadCore.Util
 
                 // The old file is deleted and fully replaced with the rebuilt text, written as
                 // UTF-8.
-                File.Delete(indir);
-                StreamWriter writer = new StreamWriter(indir, false, Encoding.UTF8);
+                File.Delete(inName);
+                StreamWriter writer = new StreamWriter(inName, false, Encoding.UTF8);
                 Byte[] buf = ms.ToArray();
-                string tmp = Encoding.GetEncoding(949).GetString(buf, 0, buf.Length);
-                char[] charbuf = tmp.ToCharArray();
+                string text = Encoding.GetEncoding(949).GetString(buf, 0, buf.Length);
+                char[] charbuf = text.ToCharArray();
                 writer.Write(charbuf, 0, charbuf.Length);
                 writer.Flush();
                 writer.Close();

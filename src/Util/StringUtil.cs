@@ -37,13 +37,13 @@ namespace MintPadCore.Util
 		/// </summary>
 		public static String GetURLString(String query)
 		{
-			Encoder unicodeEncoder = Encoding.UTF8.GetEncoder();
+			Encoder utf8Encoder = Encoding.UTF8.GetEncoder();
 			String retValue = "";
 
 			char[] chars = query.ToCharArray();
-			int byteCount = unicodeEncoder.GetByteCount(chars, 0, chars.Length, false);
+			int byteCount = utf8Encoder.GetByteCount(chars, 0, chars.Length, false);
 			byte[] byteBuffer = new byte[byteCount];
-			unicodeEncoder.GetBytes(chars, 0, chars.Length, byteBuffer, 0, true);
+			utf8Encoder.GetBytes(chars, 0, chars.Length, byteBuffer, 0, true);
 
 			foreach (byte b in byteBuffer)
 			{

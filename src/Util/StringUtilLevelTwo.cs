@@ -17,20 +17,20 @@ namespace MintPadCore.Util
         public static string RemoveTagPairIncludeContent(string substring, string tag)
         {
             string lowerString = substring.ToLower();
-            string rTag = "<" + tag;//시작태그
-            string lTag = "/" + tag + ">";//끝태그
+            string startTag = "<" + tag;//시작태그
+            string endTag = "/" + tag + ">";//끝태그
             StringBuilder sb = new StringBuilder();
             int findstart;
             int next = 0;
 
-            while ((findstart = lowerString.IndexOf(rTag, next)) != -1)
+            while ((findstart = lowerString.IndexOf(startTag, next)) != -1)
             {
                 // Copies the text between the previous match end and this start tag;
                 // SubstringStartEnd with y = x - 1 yields an empty string.
                 sb.Append(SubstringStartEnd(substring, next, findstart-1));
-                next = lowerString.IndexOf(lTag, findstart) + lTag.Length;
+                next = lowerString.IndexOf(endTag, findstart) + endTag.Length;
 
-                if (next < findstart + lTag.Length)
+                if (next < findstart + endTag.Length)
                     break;
             }
             // Handles a start tag with no end tag: everything from that tag onward is kept as is.
@@ -82,39 +82,39 @@ namespace MintPadCore.Util
         public static string RemoveTagPairExcludeContent(string substring, string tag)
         {
             string lowerString = substring.ToLower();
-            string rTag = "<" + tag;//시작태그
-            string lTag = "/" + tag;//끝태그
+            string startTag = "<" + tag;//시작태그
+            string endTag = "/" + tag;//끝태그
             StringBuilder sb = new StringBuilder();
             int findstart;
             int next = 0;
 
-            int s;
-            int n;
-            while ((findstart = lowerString.IndexOf(rTag, next)) != -1)
+            int contentStart;
+            int contentEnd;
+            while ((findstart = lowerString.IndexOf(startTag, next)) != -1)
             {
                 sb.Append(SubstringStartEnd(substring, next, findstart - 1));
-                // s is the first character after the start tag's closing '>'.
-                s = (lowerString.IndexOf(">", findstart)) + 1;
-                next = lowerString.IndexOf(lTag, s) + lTag.Length;
+                // contentStart is the first character after the start tag's closing '>'.
+                contentStart = (lowerString.IndexOf(">", findstart)) + 1;
+                next = lowerString.IndexOf(endTag, contentStart) + endTag.Length;
                 // next moves past the '>' that closes the end tag, so the whole "</tag ...>" is
                 // dropped.
                 next = lowerString.IndexOf(">", next) + 1;
-                // n is the last content character before the '<' of the end tag; for "<b>hi</b>",
-                // s = 3 and n = 4, keeping "hi".
-                n = lowerString.LastIndexOf("<", next) - 1;
-                // Empty content such as "<b></b>" gives n == s - 1, and SubstringStartEnd then
-                // appends an empty string.
-                if (n == s - 1)
+                // contentEnd is the last content character before the '<' of the end tag; for
+                // "<b>hi</b>", contentStart = 3 and contentEnd = 4, keeping "hi".
+                contentEnd = lowerString.LastIndexOf("<", next) - 1;
+                // Empty content such as "<b></b>" gives contentEnd == contentStart - 1, and
+                // SubstringStartEnd then appends an empty string.
+                if (contentEnd == contentStart - 1)
                 {
-                    n = n;
+                    contentEnd = contentEnd;
                 }
-                else if (n < s)
+                else if (contentEnd < contentStart)
                 {
                     // A negative or inverted range means the tag structure was not matched, so
                     // only the text gathered so far is returned.
                     return sb.ToString();
                 }
-                sb.Append(SubstringStartEnd(substring, s, n));
+                sb.Append(SubstringStartEnd(substring, contentStart, contentEnd));
 
                 if (next < findstart)
                     break;
@@ -131,19 +131,19 @@ namespace MintPadCore.Util
         public static string RemoveTagOnly(string substring, string tag)
         {
             string lowerString = substring.ToLower();
-            string rTag = "<" + tag;//시작태그
-            string lTag = ">";//끝태그
+            string startTag = "<" + tag;//시작태그
+            string endTag = ">";//끝태그
             StringBuilder sb = new StringBuilder();
             int findstart;
             int next = 0;
-            while ((findstart = lowerString.IndexOf(rTag, next)) != -1)
+            while ((findstart = lowerString.IndexOf(startTag, next)) != -1)
             {
                 sb.Append(SubstringStartEnd(substring, next, findstart - 1));
 
-                next = lowerString.IndexOf(lTag, findstart) + lTag.Length;
+                next = lowerString.IndexOf(endTag, findstart) + endTag.Length;
 
                 // A start tag with no '>' after it is kept as is, with the text after it.
-                if (next < findstart + lTag.Length)
+                if (next < findstart + endTag.Length)
                     break;
             }
             sb.Append(substring.Substring(findstart != -1 ? findstart : next));
@@ -155,31 +155,31 @@ namespace MintPadCore.Util
         /// space. The order matters because the unquoted pass would otherwise cut quoted values at
         /// their first space.
         /// </summary>
-        public static string RemoveAttribute(string substring, string attribue)
+        public static string RemoveAttribute(string substring, string attribute)
         {
-            substring = RemoveAttribute(substring, attribue, "\"");
-            substring = RemoveAttribute(substring, attribue, "'");
-            substring = RemoveAttributeFunc(substring, attribue);
+            substring = RemoveAttribute(substring, attribute, "\"");
+            substring = RemoveAttribute(substring, attribute, "'");
+            substring = RemoveAttributeFunc(substring, attribute);
             return substring;
         }
 
         public static string RemoveAttribute(string substring, string attribute, string deli)
         {
             string lowerString = substring.ToLower();
-            string rTag = attribute + "=" + deli;//시작태그
-            string lTag = deli;//끝태그
+            string startTag = attribute + "=" + deli;//시작태그
+            string endTag = deli;//끝태그
             StringBuilder sb = new StringBuilder();
             int findstart;
             int next = 0;
-            while ((findstart = lowerString.IndexOf(rTag, next)) != -1)
+            while ((findstart = lowerString.IndexOf(startTag, next)) != -1)
             {
                 sb.Append(SubstringStartEnd(substring, next, findstart - 1));
 
                 // Searches for the closing delimiter after the opening one, so the opening quote
                 // is not matched as the closing quote. A value with no closing quote is kept as is.
-                next = lowerString.IndexOf(lTag, findstart + rTag.Length) + lTag.Length;
+                next = lowerString.IndexOf(endTag, findstart + startTag.Length) + endTag.Length;
 
-                if (next < findstart + lTag.Length)
+                if (next < findstart + endTag.Length)
                     break;
             }
             sb.Append(substring.Substring(findstart != -1 ? findstart : next));
@@ -189,17 +189,17 @@ namespace MintPadCore.Util
         public static string RemoveAttributeFunc(string substring, string attribute)
         {
             string lowerString = substring.ToLower();
-            string rTag = attribute + "=";//시작태그
+            string startTag = attribute + "=";//시작태그
             StringBuilder sb = new StringBuilder();
             int findstart;
             int next = 0;
-            while ((findstart = lowerString.IndexOf(rTag, next)) != -1)
+            while ((findstart = lowerString.IndexOf(startTag, next)) != -1)
             {
                 sb.Append(SubstringStartEnd(substring, next, findstart - 1));
 
                 // An unquoted value ends at the next space; the space itself is kept. With no
                 // space, the value runs to the end of the text and the loop stops.
-                next = lowerString.IndexOf(' ', findstart + rTag.Length);
+                next = lowerString.IndexOf(' ', findstart + startTag.Length);
 
                 if (next < findstart)
                     break;
@@ -230,37 +230,37 @@ namespace MintPadCore.Util
         public static int IndexOfEndTag(string substring, string tag, int startx)
         {
             string lowerString = substring.ToLower();
-            int x = 0, dumy = startx;
-            int loop = 0;
+            int x = 0, searchFrom = startx;
+            int depth = 0;
 
             while (true)
             {
-                x = lowerString.IndexOf(tag, dumy);
+                x = lowerString.IndexOf(tag, searchFrom);
                 if (x == -1)
                     return -1;
                 if (x > 0 && substring[x - 1] == '<')
                 {
-                    loop++;
+                    depth++;
                 }
                 else if (x > 0 && substring[x - 1] == '/')
                 {
-                    loop--;
+                    depth--;
                 }
                 else
                 {
                     // A match not directly after '<' or '/' is text, not a tag, and does not
                     // change depth.
-                    dumy = x + tag.Length;
+                    searchFrom = x + tag.Length;
                     continue;
                 }
-                dumy = x + tag.Length;
-                if (loop == 0)
+                searchFrom = x + tag.Length;
+                if (depth == 0)
                 {
                     break;
                 }
             }
-            dumy = lowerString.IndexOf(">", dumy);
-            return dumy;
+            searchFrom = lowerString.IndexOf(">", searchFrom);
+            return searchFrom;
         }
     }
 }
